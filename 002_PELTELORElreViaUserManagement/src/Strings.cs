@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.UserManagement
+{
+	/// <summary>
+	/// Type that identifies the string resources of this component.
+	/// </summary>
+	internal class Strings
+	{
+	}
+}
