@@ -103,7 +103,7 @@ namespace BravoVex.Helper
         /// failure. When the name is taken, fixName decides between using the unique name the
         /// object manager proposes and giving up.
         /// </summary>
-        public static Guid CreateFolder(int projectHandle, Guid parentGuid, string name, bool fixName)
+        public static Guid CreateFolder(int projectHandle, Guid parentGuid, string name, bool fixName = false)
         {
             if (string.IsNullOrEmpty(name))
             {
@@ -123,7 +123,7 @@ namespace BravoVex.Helper
                 Guid physFolderGUID = new Guid("{E5B60C93-5445-4e40-ADA9-CD9C005549B4}"); //Physical folder
                 // GetUniqueName returns the name unchanged when it is free and a different one
                 // when it is taken. That difference is how a clash is detected.
-                string existingName = iObjectManager.GetUniqueName(intParent, parentGuid, physFolderGUID, name, ref folderGUID);
+                string existingName = iObjectManager.GetUniqueName(intParent, parentGuid, physFolderGUID, name, out folderGUID);
                 if (name != existingName)
                 {
                     if (fixName)
@@ -715,7 +715,7 @@ namespace BravoVex.Helper
         /// entries. Each entry records its name, type, optional namespace, section keyword, FB_init
         /// list, initializer list and attribute.
         /// </summary>
-        public static List<POU_VariableDeclaration_S> ParseForPOU_VariableDeclarations(string pouInterface, Guid parentPOU_Guid, string path, bool inGVL)
+        public static List<POU_VariableDeclaration_S> ParseForPOU_VariableDeclarations(string pouInterface, Guid parentPOU_Guid, string path, bool inGVL = false)
         {
             List<POU_VariableDeclaration_S> retVal = new List<POU_VariableDeclaration_S>();
 
@@ -1067,7 +1067,7 @@ namespace BravoVex.Helper
         /// block that opens with varGroup. When that block does not exist and createGroup is set,
         /// empty blocks are appended until it does.
         /// </summary>
-        public static void AddPOU_VariableDeclaration(ref string pouInterface, POU_VariableDeclaration_S pouVariableDeclaration, string varGroup, int nthVarGroup, bool createGroup)
+        public static void AddPOU_VariableDeclaration(ref string pouInterface, POU_VariableDeclaration_S pouVariableDeclaration, string varGroup, int nthVarGroup = 0, bool createGroup = true)
         {
             if (pouInterface == null)
             {
@@ -1151,7 +1151,7 @@ namespace BravoVex.Helper
         /// Same lookup as the overload above, but inserts raw text. addAtEnd picks the position
         /// just before END_VAR; otherwise the text goes directly after the group's opening line.
         /// </summary>
-        public static void AddPOU_VariableDeclaration(ref string pouInterface, string text, bool addAtEnd, string varGroup, int nthVarGroup, bool createGroup)
+        public static void AddPOU_VariableDeclaration(ref string pouInterface, string text, bool addAtEnd, string varGroup, int nthVarGroup = 0, bool createGroup = true)
         {
             if (pouInterface == null)
             {

@@ -2,9 +2,7 @@ using System.Xml.XPath;
 using System.Windows.Forms;
 using System.IO.Compression;
 using Newtonsoft.Json;
-using VisualElem;
 using BravoVex.Helper;
-using PLCopenXML;
 
 namespace BravoVex.Helper
 {

@@ -1,10 +1,8 @@
-using OPouDef = PLCopenXML.Core.OPouDef;
 using ARRAY_OF_STRING = System.String;
 namespace BravoVex.Helper
 {
     using System;
     using System.Collections.Generic;
-    using VisualElemRepository;
     using System.Runtime.Serialization;
 
 

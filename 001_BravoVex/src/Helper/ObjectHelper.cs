@@ -162,7 +162,7 @@ namespace BravoVex.Helper
         /// Guid.Empty when name or parent is empty, when the name is taken and fixName is false,
         /// when the parent node is not found, or on any exception.
         /// </summary>
-        public static Guid CreatePOU_FB(int projectHandle, Guid parentGuid, string name, Guid objectGuid, string extends, bool fixName)
+        public static Guid CreatePOU_FB(int projectHandle, Guid parentGuid, string name, Guid objectGuid, string extends, bool fixName = false)
         {
             if (String.IsNullOrEmpty(name))
                 return Guid.Empty;

@@ -18,6 +18,13 @@ namespace BravoVex.MTP_Export
 		Left = 5,
 		Right = 6,
 		Top = 7,
-		Bottom = 8
+		Bottom = 8,
+		/// <summary>The ends and sides of a connected line, and a port or connection point B of one.</summary>
+		Start = 9,
+		End = 10,
+		eSideA = 11,
+		eSideB = 12,
+		Port = 13,
+		B = 14
 	}
 }

@@ -253,7 +253,7 @@ namespace BravoVex.MTP_Export
                         // DataAssembly entry.
                         if (dataObjElem == null)
                         {
-                            string stFbBase = ((IExprement)sign.BaseExpression).ToString().ToLowerInvariant();
+                            string stFbBase = ((IExpression)sign.BaseExpression).ToString().ToLowerInvariant();
                             // remove the (optional) namespace name
                             if (stFbBase.StartsWith(SucLibraryName.ToLowerInvariant() + "."))
                             {
@@ -284,7 +284,7 @@ namespace BravoVex.MTP_Export
                         else
                         {
                             //Try to match based on signature base type
-                            string stFbBase = ((IExprement)sign.BaseExpression).ToString().ToLowerInvariant();
+                            string stFbBase = ((IExpression)sign.BaseExpression).ToString().ToLowerInvariant();
                             // remove the (optional) namespace name
                             if (stFbBase.StartsWith(SucLibraryName.ToLowerInvariant() + "."))
                             {

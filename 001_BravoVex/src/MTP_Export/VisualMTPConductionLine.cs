@@ -9,8 +9,6 @@ using BravoVex.Helper;
 using BravoVex.MTPManager;
 using BravoVex.Properties;
 
-using VisualElemCall;
-using VisualElemCall.Helper;
 
 namespace BravoVex.MTP_Export
 {

@@ -13,7 +13,7 @@ using _3S.CoDeSys.Core.Objects;
 using _3S.CoDeSys.Core.LanguageModel;
 using _3S.CoDeSys.DeviceObject;
 using BravoVex.UserInterface;
-using BravoVex.UserInterface.CreateMTPServiceForm;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 using BravoVex.MTP_Service;
 
 namespace BravoVex.MTP_Export

@@ -1,19 +1,12 @@
-using BravoVex.Core;
 using BravoVex.Helper;
 using BravoVex.UserInterface;
 using System;
-using BravoVex.MTP_Skill;
-using MTPServiceOrchestration_V1_1_0;
-using TTComponentDescription_V1_1;
-using XmlHelper;
 using static BravoVex.Helper.ObjectHelper;
 using static BravoVex.UserInterface.CreateMTPServiceForm;
-using static BravoVex.MTP_Service.MTPServiceResultParameterPool;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
-using FB_MTPService;
 using System.Runtime.Serialization.Json;
 
 namespace BravoVex.MTP_Service

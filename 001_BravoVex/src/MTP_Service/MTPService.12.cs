@@ -1,5 +1,5 @@
 using BravoVex.Helper;
-using BravoVex.UserInterface.CreateMTPServiceForm;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _3S.CoDeSys.Utilities;
 using BravoVex.Helper;
-using BravoVex.UserInterface.CreateMTPServiceForm;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 
 
 namespace BravoVex.MTP_Service {

@@ -5,8 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 
 using BravoVex.UserInterface;
 using BravoVex.Helper;
-using BravoVex.UserInterface.CreateMTPServiceForm;
-using BravoVex.UserInterface.CreateMTPServiceFormManager;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 
 namespace BravoVex.MTP_Service
 {

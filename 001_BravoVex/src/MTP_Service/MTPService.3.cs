@@ -7,7 +7,6 @@ namespace BravoVex.MTP_Service
 {
     public partial class MTPService
     {
-        List<UserInterface.CreateMTPServiceForm.MTPProcedureData_S> lMTPProcedureDatas_Old;
         public void SetlMTPProcedureDatasToFB(ref string pouInterface, ref string pouStImplementation, ref string fbInitInterface, ref string fbInitImplementation, List<UserInterface.CreateMTPServiceForm.MTPProcedureData_S> lMTPProcedureDatas_Old, List<UserInterface.CreateMTPServiceForm.MTPProcedureData_S> lMTPProcedureDatas_New, Dictionary<int, UserInterface.CreateMTPServiceForm.MTPProcedureData_S> dID2ProcedureData_Old, Dictionary<int, UserInterface.CreateMTPServiceForm.MTPProcedureData_S> dID2ProcedureData_New, bool isSimpleService, bool isFirstPass)
         {
             if (pouInterface == null) { pouInterface = ""; }

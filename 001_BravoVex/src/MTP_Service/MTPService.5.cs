@@ -1,8 +1,5 @@
 using BravoVex.Helper;
-using BravoVex.Services;
-using BravoVex.UserInterface.CreateMTPServiceForm;
-using BravoVex.UserInterface.SelectOptionsForm;
-using Intelligence.DeviceObject;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

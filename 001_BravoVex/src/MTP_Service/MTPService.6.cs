@@ -2,13 +2,12 @@ using System.Collections.Generic;
 using _3S.CoDeSys.Utilities;
 using BravoVex.Helper;
 using static BravoVex.Helper.ObjectHelper;
-using BravoVex.UserInterface.CreateMTPServiceForm;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 
 namespace BravoVex.MTP_Service
 {
     public partial class MTPService
     {
-        private List<MTPProcessValues_In_S> lMTPProcessValues_Ins_Old;
 
         /// <summary>
         /// Keeps a generated function block's declaration text (pouInterface, fbInitInterface) and

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System;
 using BravoVex.Helper;
-using BravoVex.UserInterface.CreateMTPServiceForm;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 using System.Windows.Forms;
 using System.Diagnostics;
 using BravoVex.UserInterface;

@@ -6,14 +6,12 @@ using System.Diagnostics.CodeAnalysis;
 
 using BravoVex.UserInterface;
 using BravoVex.Helper;
-using BravoVex.UserInterface.CreateMTPServiceForm;
-using BravoVex.UserInterface.CreateMTPServiceFormManager;
+using static BravoVex.UserInterface.CreateMTPServiceForm;
 
 namespace BravoVex.MTP_Service
 {
     public partial class MTPService
     {
-        private List<MTPConfigParameter_S> lMTPConfigParameters_Old;
 
         /// <summary>
         /// Builds a config parameter from a variable declaration; a null declaration yields an

@@ -13,7 +13,6 @@ namespace BravoVex.MTP_Service
         /// <summary>This IPSNode represents a (typically empty) node in the project hierarchy to contain secondary objects, such as helper Methods.</summary>
         private _3S.CoDeSys.Core.Objects.IPSNode internalFolderNode = null;
 
-        internal static Dictionary<Guid, UserInterface.CreateMTPServiceForm> M_mGuid2CreateMTPServiceForm = null;
 
         protected List<string> m_lCreateMTPService_States = new List<string>();
 

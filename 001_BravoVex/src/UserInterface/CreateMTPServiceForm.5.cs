@@ -4,13 +4,10 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
-using BravoVex.Base;
-using BravoVex.Config;
 using BravoVex.Helper;
 
 using _3S.CoDeSys.Core.Controls;
 using _3S.CoDeSys.Utilities;
-using BravoVex.UserInterface.Strings;
 
 namespace BravoVex.UserInterface
 {
