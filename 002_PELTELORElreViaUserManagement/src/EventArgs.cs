@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Event Args for get notified, if a user Add, Remove, Change as occurred.

@@ -1,8 +1,8 @@
 using System;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Exception if a user already exists in UserList when using IUserList.Add!
@@ -633,7 +633,7 @@ namespace PELTELOR.ElreVia.UserManagement
 				// The project is looked up each time Message is read, so the text reflects the
 				// project state at that moment, and "(none)" appears once the handle no longer
 				// resolves.
-				PELTELOR.ElreVia.Core.IProject p = Core.SystemInstances.Engine.Projects.GetProjectByHandle(_nProjectHandle);
+				_3S.CoDeSys.Core.IProject p = Core.SystemInstances.Engine.Projects.GetProjectByHandle(_nProjectHandle);
 				string stProjectId = (p != null) ? p.Id : "(none)";
 
 				// The format receives four arguments in this order: action name, target name, user

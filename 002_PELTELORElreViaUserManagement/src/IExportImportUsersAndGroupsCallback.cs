@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Handler can decide whether a user, a group or a membership of a user in a group 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Handler can decide whether a permission checker, a permission or a group setting shall be included in the exported item collection.

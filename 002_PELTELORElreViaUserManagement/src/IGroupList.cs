@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Delegate for GroupChanged, GroupRemoved and GroupAdded events.

@@ -1,9 +1,9 @@
 using System;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core;
+using _3S.CoDeSys.Core.Components;
 
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Interface for mapping between arbitrary objects identified by object guid and kind and permissions

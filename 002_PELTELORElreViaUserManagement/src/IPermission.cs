@@ -1,7 +1,7 @@
 using System;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
     /// <summary>
     /// interface for accessing permissions (marker interface for different types of permissions)

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.CoDeSys.Core.Components;
 
 
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// interface to be implemented by a permission checker to export parent/child relations between permissions

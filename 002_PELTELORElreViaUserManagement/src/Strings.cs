@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.UserManagement
+namespace _3S.CoDeSys.UserManagement
 {
 	/// <summary>
 	/// Type that identifies the string resources of this component.
