@@ -10,11 +10,14 @@ namespace _3S.CoDeSys.Core
     {
         static IEngine3 s_engine;
 
+        /// <summary>The engine: the shared registered one unless one was set.</summary>
         public static IEngine3 Engine
         {
-            get { return s_engine ?? (s_engine = new Engine()); }
+            get { return s_engine ?? Components.ComponentManager.Singleton.GetShared<IEngine3>(); }
             set { s_engine = value; }
         }
+
+        public static Objects.IObjectManager ObjectMgr => Components.ComponentManager.Singleton.GetShared<Objects.IObjectManager>();
     }
 
     public interface IEngine
@@ -41,6 +44,7 @@ namespace _3S.CoDeSys.Core
     public interface IProjectManager
     {
         IProject PrimaryProject { get; }
+        IProject[] Projects { get; }
         IProject GetProjectByHandle(int nHandle);
     }
 
@@ -55,8 +59,11 @@ namespace _3S.CoDeSys.Core
 
     public interface ISVNode
     {
-        Type ObjectType { get; }
+        int ProjectHandle { get; }
         Guid ObjectGuid { get; }
+        Type ObjectType { get; }
+        string Name { get; }
+        ISVNode[] Children { get; }
     }
 
     public interface IFrame
@@ -65,6 +72,7 @@ namespace _3S.CoDeSys.Core
     }
 
     /// <summary>The stand-in's engine: holds the open projects, the messages and the active view.</summary>
+    [Components.TypeGuid("{6f1c2a9e-3b7d-4e25-9a61-0c8d4b2e7f13}")]
     public class Engine : IEngine3, IProjectManager, IResourceManager, IMessageService, IFrame
     {
         readonly List<IProject> _projects = new List<IProject>();
@@ -92,6 +100,8 @@ namespace _3S.CoDeSys.Core
             if (PrimaryProject == project)
                 PrimaryProject = null;
         }
+
+        IProject[] IProjectManager.Projects => _projects.ToArray();
 
         public IProject GetProjectByHandle(int nHandle) => _projects.Find(p => p.Handle == nHandle);
 

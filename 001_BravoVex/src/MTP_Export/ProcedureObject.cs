@@ -404,7 +404,7 @@ namespace BravoVex.MTP_Export
                     //now fill the procedure instance attributes with the values of the declaration
                     if (_dict.ContainsKey(v.Name))
                     {
-                        XElement xelValue = new XElement(MTPGlobals.MTPNamespace + "Value");
+                        xelValue = new XElement(MTPGlobals.MTPNamespace + "Value");
                         xelValue.Value = _dict[v.Name];
 
                         //convert bool 'True' to 'true'
