@@ -72,7 +72,10 @@ namespace _3S.CoDeSys.Core.Components
 
 namespace _3S.CoDeSys.Core.ComponentModel
 {
-    /// <summary>Fills the provider properties that a class declares with [InjectSingleInstance] / [InjectSpecificInstance].</summary>
+    /// <summary>
+    /// Fills the provider properties that a class declares with [InjectSingleInstance] / [InjectSpecificInstance].
+    /// A provider of a service the stand-in does not have gives null.
+    /// </summary>
     public class ComponentModel
     {
         public static ComponentModel Singleton { get; } = new ComponentModel();
@@ -89,10 +92,6 @@ namespace _3S.CoDeSys.Core.ComponentModel
                 Func<object> create = specific != null
                     ? (Func<object>)(() => ComponentManager.Singleton.CreateInstance(specific.Guid))
                     : () => ComponentManager.Singleton.GetSharedInstance(valueType);
-                bool bOptional = single != null ? single.Optional : specific.Optional;
-                if (!bOptional && (specific != null ? ComponentManager.Singleton.GetType(specific.Guid) == null
-                                                    : ComponentManager.Singleton.Types.All(t => !valueType.IsAssignableFrom(t))))
-                    throw new InvalidOperationException("No component for " + pi.Name + " (" + valueType.Name + ")");
                 Type providerType = typeof(Provider<>).MakeGenericType(valueType);
                 pi.SetValue(target, Activator.CreateInstance(providerType, create));
             }

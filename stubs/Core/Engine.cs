@@ -128,4 +128,7 @@ namespace _3S.CoDeSys.Core
 namespace _3S.CoDeSys.Core.Views
 {
     public interface IView { }
+
+    /// <summary>The project navigator, the view that has the focus while the user works in the project tree.</summary>
+    public class NavigatorControl : IView { }
 }
