@@ -50,12 +50,12 @@ namespace Tests
 		[Fact]
 		public void PermissionNotGranted_NamesActionTargetUserAndProject()
 		{
-			var engine = new Engine();
-			SystemInstances.Engine = engine;
-			var project = new FakeProject { Handle = 7, Id = "project-7" };
-			engine.AddProject(project, true);
+			var engine = (Engine)SystemInstances.Engine;
+			var project = new FakeProject { Handle = 700, Id = "project-7" };
+			engine.AddProject(project, false);
 
-			string st = new PermissionNotGrantedException(new FakePermission(), new FakeUser { Name = "bob" }, 7).Message;
+			string st = new PermissionNotGrantedException(new FakePermission(), new FakeUser { Name = "bob" }, 700).Message;
+			engine.CloseProject(project);
 
 			Assert.Contains("Modify", st);
 			Assert.Contains("Device", st);
@@ -66,9 +66,7 @@ namespace Tests
 		[Fact]
 		public void PermissionNotGranted_WithoutUserAndProject_SaysNobodyAndNone()
 		{
-			SystemInstances.Engine = new Engine();
-
-			string st = new PermissionNotGrantedException(new FakePermission(), null, 42).Message;
+			string st = new PermissionNotGrantedException(new FakePermission(), null, 4200).Message;
 
 			Assert.Contains("(nobody)", st);
 			Assert.Contains("(none)", st);

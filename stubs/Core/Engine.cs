@@ -8,14 +8,7 @@ namespace _3S.CoDeSys.Core
 {
     public static class SystemInstances
     {
-        static IEngine3 s_engine;
-
-        /// <summary>The engine: the shared registered one unless one was set.</summary>
-        public static IEngine3 Engine
-        {
-            get { return s_engine ?? Components.ComponentManager.Singleton.GetShared<IEngine3>(); }
-            set { s_engine = value; }
-        }
+        public static IEngine3 Engine => Components.ComponentManager.Singleton.GetShared<IEngine3>();
 
         public static Objects.IObjectManager ObjectMgr => Components.ComponentManager.Singleton.GetShared<Objects.IObjectManager>();
     }

@@ -161,26 +161,22 @@ namespace _3S.CoDeSys.Core.Objects
         }
     }
 
-    /// <summary>Creates the frame element and fills its contained visualizations and their parameters.</summary>
+    /// <summary>Collects a frame's contained visualizations and their parameters, then creates the frame element with them.</summary>
     public class FrameCreator : IFrameCreator
     {
-        VisualElemImpl _elem;
+        readonly VisualFrameInfo _frame = new VisualFrameInfo();
 
-        public IVisualElem CreateVisualElement(string stName)
-        {
-            _elem = new VisualElemImpl { ElementName = "Frame", InstanceName = stName, Frame = new VisualFrameInfo() };
-            return _elem;
-        }
+        public IVisualElem CreateVisualElement(string stName) => new VisualElemImpl { ElementName = "Frame", InstanceName = stName, Frame = _frame };
 
         public void SetContainedVisualizations(string[] visualizations, int nProjectHandle, Guid applicationGuid)
         {
-            _elem.Frame.References.Clear();
-            _elem.Frame.References.AddRange(visualizations.Select(v => new VisualFrameReference { Visualization = v }));
+            _frame.References.Clear();
+            _frame.References.AddRange(visualizations.Select(v => new VisualFrameReference { Visualization = v }));
         }
 
         public void SetVisualizationParameter(string stVisualization, string stParameter, string stValue)
         {
-            VisualFrameReference reference = _elem.Frame.References.First(r => r.Visualization == stVisualization);
+            VisualFrameReference reference = _frame.References.First(r => r.Visualization == stVisualization);
             reference.ParameterList.Nodes.RemoveAll(p => p.Name == stParameter);
             reference.ParameterList.Nodes.Add(new BasicTypeNode { Name = stParameter, Value = stValue });
         }
