@@ -532,6 +532,12 @@ namespace BravoVex.MTP_Export
             AlignNozzles(conNozzles, conMTPNozzles);
             AlignNozzles(measNozzles, measMTPNozzles);
             AlignNozzles(logNozzles, logMTPNozzles);
+
+            foreach (var line in _mtpObjects.Values.OfType<AbstractVisualMTPConnectionLine>())
+            {
+                line._pStart.CorrectOffset(line.Start.SurroundingRect.X - line.SurroundingRect.X, line.Start.SurroundingRect.Y - line.SurroundingRect.Y);
+                line._pEnd.CorrectOffset(line.End.SurroundingRect.X - line.SurroundingRect.X, line.End.SurroundingRect.Y - line.SurroundingRect.Y);
+            }
         }
 
         /// <summary>
