@@ -37,8 +37,8 @@ namespace _3S.CoDeSys.Core.LanguageModel
         {
             var result = new ParsedDeclaration();
             string stCode = RemoveComments(stText ?? string.Empty);
-            int nFirstVar = s_varBlock.Match(stCode).Success ? s_varBlock.Match(stCode).Index : stCode.Length;
-            string stHead = stCode.Substring(0, nFirstVar);
+            Match firstBlock = s_varBlock.Match(stCode);
+            string stHead = stCode.Substring(0, firstBlock.Success ? firstBlock.Index : stCode.Length);
 
             Match header = s_header.Match(s_attribute.Replace(stHead, " "));
             if (header.Success)

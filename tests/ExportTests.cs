@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using _3S.CoDeSys.Core.Commands;
+using _3S.CoDeSys.Core.Objects;
+using BravoVex.MTP_Export;
+using Example;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Job 1: the export of the visualizations to an MTP package.</summary>
+    public class ExportTests
+    {
+        static readonly XNamespace Caex = "http://www.dke.de/CAEX";
+
+        /// <summary>Runs the export command; when the dialog opens, hands it to onDialog (which closes it).</summary>
+        static bool RunExport(PluginHost host, string[] arguments, Action<MTPForm> onDialog)
+        {
+            IStandardCommand command = host.Find(new[] { "visuToMTP", "createMTP" });
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                MTPForm form = Application.OpenForms.OfType<MTPForm>().FirstOrDefault();
+                if (form == null)
+                    return;
+                timer.Stop();
+                onDialog(form);
+            };
+            timer.Start();
+            try { return host.Run(command, arguments); }
+            finally { timer.Dispose(); }
+        }
+
+        static CheckedListBox Visualizations(MTPForm form) => form.Controls.OfType<CheckedListBox>().Single();
+
+        static XElement Named(XContainer parent, string stName) =>
+            parent.Descendants(Caex + "InternalElement").First(e => (string)e.Attribute("Name") == stName);
+
+        static string Value(XElement element, string stAttribute) =>
+            (string)element.Elements(Caex + "Attribute").First(a => (string)a.Attribute("Name") == stAttribute).Element(Caex + "Value");
+
+        [Fact]
+        public void ExportWritesThePackageOfTheSampleVisualization()
+        {
+            var host = HostFixture.OpenSample();
+            host.Select("Device.Application.Visualization Manager");
+            string stMtp = Path.Combine(Path.GetDirectoryName(host.Project.Path), "Manifest_" + Path.GetFileNameWithoutExtension(host.Project.Path) + "_Device_Application.mtp");
+            string[] listed = null;
+
+            Assert.True(RunExport(host, null, form =>
+            {
+                listed = Visualizations(form).Items.Cast<string>().ToArray();
+                Visualizations(form).SetItemChecked(0, true);
+                form.AcceptButton.PerformClick();
+            }));
+
+            Assert.Equal(new[] { "MainVisu" }, listed);
+            Assert.Contains("Information: File written to: " + stMtp, host.Engine.Messages);
+            using (ZipArchive zip = ZipFile.OpenRead(stMtp))
+            {
+                Assert.Equal(new[] { "CAEX_ClassModel_V3.0.xsd", "Manifest.aml", "[Content_Types].xml", "_rels/.rels" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal));
+                XDocument aml = XDocument.Load(zip.GetEntry("Manifest.aml").Open());
+
+                Assert.Equal(Path.GetFileName(stMtp), (string)aml.Root.Attribute("FileName"));
+                XElement module = Named(aml, Path.GetFileNameWithoutExtension(host.Project.Path));
+                Assert.Equal("http://example.org/pea-demo", Value(module, "ManufacturerURI"));
+
+                XElement instances = Named(aml, "InstanceList");
+                Assert.Equal(new[] { "V101", "TT101", "Dosing1", "MaxAmount", "Dose", "FlowIn", "PeaInfo" }, instances.Elements(Caex + "InternalElement").Select(e => Value(e, "TagName")));
+                Assert.Equal("MTPDataObjectSUCLib/DataAssembly/IndicatorElement/AnaBase/AnaView/AnaMon", (string)Named(instances, "PLC_PRG_TT101_Instance").Attribute("RefBaseSystemUnitPath"));
+                Assert.Contains(Named(aml, "SourceList").Descendants(Caex + "ExternalInterface"), i => (string)i.Attribute("Name") == "PLC_PRG_TT101_V");
+
+                XElement picture = Named(Named(aml, "HMI"), "MainVisu");
+                Assert.Equal(new[] { "1024", "768" }, new[] { Value(picture, "Width"), Value(picture, "Height") });
+                XElement tt101 = Named(picture, "TT101");
+                Assert.Equal(new[] { "300", "200", "80", "30" }, new[] { "X", "Y", "Width", "Height" }.Select(a => Value(tt101, a)));
+                Assert.Equal("95,120;205,120", Value(Named(picture, "Pipe1"), "Edgepath"));
+                Assert.NotEmpty(picture.Elements(Caex + "InternalLink"));
+
+                XElement service = Named(Named(aml, "SERVICE"), "Dosing1");
+                XElement procedure = Named(service, "Dose");
+                Assert.Equal("1", Value(procedure, "ProcedureID"));
+                Assert.Equal(new[] { "MaxAmount", "Dose", "V101", "FlowIn" }, service.Descendants(Caex + "InternalElement").Select(e => (string)e.Attribute("Name")));
+                Assert.Equal("PLC_PRG_FlowIn", (string)Named(aml, "ProcessValues").Element(Caex + "InternalElement").Attribute("Name"));
+            }
+        }
+
+        [Fact]
+        public void BatchErrorsAndExportFailuresAreReported()
+        {
+            var host = HostFixture.OpenSample();
+            ProjectNode prg = host.Project.FindByDottedName("Device.Application.PLC_PRG");
+            string stOut = Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N") + ".mtp");
+
+            Assert.False(RunExport(host, new[] { Guid.NewGuid().ToString() }, f => f.Close()));
+            Assert.False(RunExport(host, new[] { prg.ObjectGuid.ToString() }, f => f.Close()));
+            Assert.Equal(2, host.Engine.Messages.Count(m => m.StartsWith("Error: Error loading visualization object with GUID")
+                || m == "Error: Object not recognized as visualization element."));
+
+            // The export requires exactly one PEA information label; a failure is reported, not thrown.
+            var declaration = (POUObject)prg.Object;
+            string stLabel = declaration.Declaration.Split('\n').First(l => l.Contains("PeaInformationLabel")) + "\n";
+            string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
+            foreach (string stText in new[] { declaration.Declaration.Replace(stLabel, ""), declaration.Declaration.Replace(stLabel, stLabel + stLabel.Replace("PeaInfo :", "PeaInfo2 :")) })
+            {
+                declaration.Declaration = stText;
+                host.Engine.Messages.Clear();
+                Assert.True(RunExport(host, new[] { stManager, stOut }, f => f.AcceptButton.PerformClick()));
+                Assert.Single(host.Engine.Messages, m => m.StartsWith("Error: Export of MTP Package failed. Reason: ") && m.Contains("\"PEAInformation\" label"));
+            }
+            Assert.False(File.Exists(stOut));
+        }
+
+        [Fact]
+        public void ACancelledDialogWritesNothingAndOnlyBuiltVisualizationsAreListed()
+        {
+            var host = HostFixture.OpenSample();
+            host.Project.FindByDottedName("Device.Application.DraftVisu").ExcludedFromBuild = false;
+            string stOut = Path.Combine(Path.GetTempPath(), "cancel-" + Guid.NewGuid().ToString("N") + ".mtp");
+            string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
+            string[] listed = null;
+            bool[] checkedItems = null;
+
+            Assert.True(RunExport(host, new[] { stManager, stOut }, form =>
+            {
+                CheckedListBox list = Visualizations(form);
+                listed = list.Items.Cast<string>().ToArray();
+                checkedItems = Enumerable.Range(0, list.Items.Count).Select(list.GetItemChecked).ToArray();
+                form.CancelButton.PerformClick();
+            }));
+
+            // Built again, the draft is listed; its frame names an instance that is not declared, so it cannot be exported.
+            Assert.Equal(new[] { "MainVisu", "DraftVisu (cannot be exported)" }, listed);
+            Assert.Equal(new[] { true, false }, checkedItems);
+            Assert.False(File.Exists(stOut));
+            Assert.Contains("Error: Could not export MTP Package", host.Engine.Messages);
+        }
+    }
+}
