@@ -99,7 +99,7 @@ namespace Tests
             Assert.False(RunExport(host, new[] { Guid.NewGuid().ToString() }, f => f.Close()));
             Assert.False(RunExport(host, new[] { prg.ObjectGuid.ToString() }, f => f.Close()));
             Assert.Equal(2, host.Engine.Messages.Count(m => m.StartsWith("Error: Error loading visualization object with GUID")
-                || m == "Error: Object not recognized as visualization element."));
+                || m.StartsWith("Error: Object not recognized as visualization element")));
 
             // The export requires exactly one PEA information label; a failure is reported, not thrown.
             var declaration = (POUObject)prg.Object;

@@ -13,8 +13,6 @@ namespace Tests
     {
         public static PluginHost OpenSample()
         {
-            // A test may have set an engine of its own; the host works with the registered one.
-            SystemInstances.Engine = null;
             PluginHost host = PluginHost.Boot();
             string stPath = Path.Combine(Path.GetTempPath(), "sample-" + Guid.NewGuid().ToString("N") + ".project.xml");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample.project.xml"), stPath);
