@@ -39,7 +39,7 @@ namespace BravoVex.UserInterface
                                              sType,
                                              ObjectHelper.ConvertListOfInt2String(MTPEquipment.m_lProcedureIDs) };
 
-                m_DataGridView_Equipment.Rows.Add(aEquipmentEntry);
+                m_DataGridView_Equipment.Rows.Add(FilledRow(m_DataGridView_Equipment, aEquipmentEntry));
 
                 // The last row is the one just added. Its combo cell gets the allowed types one
                 // row at a time.
@@ -112,7 +112,7 @@ namespace BravoVex.UserInterface
                                                     sType,
                                                     ObjectHelper.ConvertListOfInt2String(MTPProcessValues_In.m_lProcedureIDs) };
 
-                m_DataGridView_ProcessValues_In.Rows.Add(aProcessValues_InEntry);
+                m_DataGridView_ProcessValues_In.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In, aProcessValues_InEntry));
 
                 var val = m_DataGridView_ProcessValues_In.Rows[m_DataGridView_ProcessValues_In.Rows.Count - 1].Cells[3] as DataGridViewComboBoxCell;
                 if ( val != null )
@@ -178,7 +178,7 @@ namespace BravoVex.UserInterface
                                                      sType,
                                                      ObjectHelper.ConvertListOfInt2String(MTPProcessValues_Out.m_lProcedureIDs) };
 
-                m_DataGridView_ProcessValues_Out.Rows.Add(aProcessValues_OutEntry);
+                m_DataGridView_ProcessValues_Out.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out, aProcessValues_OutEntry));
 
                 var val = m_DataGridView_ProcessValues_Out.Rows[m_DataGridView_ProcessValues_Out.Rows.Count - 1].Cells[3] as DataGridViewComboBoxCell;
                 if ( val != null )
@@ -246,7 +246,7 @@ namespace BravoVex.UserInterface
                 // given, without the allowed-type filtering the other setters apply. Column order
                 // is 0 index, 1 flag, 2 name, 3 type, 4 tag name, 5 tag description.
                 string[] aProcedureParameterEntry = { MTPConfigParameter.m_Index.ToString(), "false", MTPConfigParameter.m_Name, MTPConfigParameter.m_Type, MTPConfigParameter.m_TagName, MTPConfigParameter.m_TagDescription };
-                m_DataGridView_ConfigParameters.Rows.Add(aProcedureParameterEntry);
+                m_DataGridView_ConfigParameters.Rows.Add(FilledRow(m_DataGridView_ConfigParameters, aProcedureParameterEntry));
 
                 var val = m_DataGridView_ConfigParameters.Rows[m_DataGridView_ConfigParameters.Rows.Count - 1].Cells[3] as DataGridViewComboBoxCell;
                 if ( val != null )
@@ -317,7 +317,7 @@ namespace BravoVex.UserInterface
                 // Column order is 0 index, 1 flag, 2 name, 3 type, 4 tag name, 5 tag description,
                 // 6 procedure IDs. GetlMTPProcedureParameters reads these same positions.
                 string[] aProcedureParameterEntry = { MTPProcedureParameter.m_Index.ToString(), "false", MTPProcedureParameter.m_Name, sType, MTPProcedureParameter.m_TagName, MTPProcedureParameter.m_TagDescription, ObjectHelper.ConvertListOfInt2String(MTPProcedureParameter.m_lProcedureIDs) };
-                m_DataGridView_ProcedureParameters.Rows.Add(aProcedureParameterEntry);
+                m_DataGridView_ProcedureParameters.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters, aProcedureParameterEntry));
 
                 var val = m_DataGridView_ProcedureParameters.Rows[m_DataGridView_ProcedureParameters.Rows.Count - 1].Cells[3] as DataGridViewComboBoxCell;
                 if ( val != null )
@@ -393,7 +393,7 @@ namespace BravoVex.UserInterface
                 // The layout matches the procedure parameters: procedure IDs are in column 6,
                 // after the tag name and tag description.
                 string[] aReportValueEntry = { MTPReportValue.m_Index.ToString(), "false", MTPReportValue.m_Name, sType, MTPReportValue.m_TagName, MTPReportValue.m_TagDescription, ObjectHelper.ConvertListOfInt2String(MTPReportValue.m_lProcedureIDs) };
-                m_DataGridView_ReportValues.Rows.Add(aReportValueEntry);
+                m_DataGridView_ReportValues.Rows.Add(FilledRow(m_DataGridView_ReportValues, aReportValueEntry));
 
                 var val = m_DataGridView_ReportValues.Rows[m_DataGridView_ReportValues.Rows.Count - 1].Cells[3] as DataGridViewComboBoxCell;
                 if ( val != null )
@@ -659,7 +659,7 @@ namespace BravoVex.UserInterface
             // a row that did not come from the loaded data.
             string[] aEquipmentEntry = { "-1", "false", "", "", "", iProcedureID.ToString(), "true" };
 
-            m_DataGridView_Procedures.Rows.Add(aEquipmentEntry);
+            m_DataGridView_Procedures.Rows.Add(FilledRow(m_DataGridView_Procedures, aEquipmentEntry));
 
             m_DataGridView_Procedures_CellValueChanged( null, null );
         }

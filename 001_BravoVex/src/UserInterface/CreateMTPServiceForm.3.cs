@@ -403,7 +403,7 @@ namespace BravoVex.UserInterface
                     lsProcedureDisplay,
                     lsProcedureID
                 };
-                m_DataGridView_Equipment_Procedures.Rows.Add(arr);
+                m_DataGridView_Equipment_Procedures.Rows.Add(FilledRow(m_DataGridView_Equipment_Procedures, arr));
             }
             string lsEquipmentID = m_DataGridView_Equipment.Rows[liSelectedEquipment].Cells[2].Value.ToString();
             m_DataGridView_Equipment_Procedures.Columns[1].HeaderText = ("Procedures: " + lsEquipmentID);
@@ -630,7 +630,7 @@ namespace BravoVex.UserInterface
                 "",
                 lsUsed
             };
-            m_DataGridView_Equipment.Rows.Add(arr);
+            m_DataGridView_Equipment.Rows.Add(FilledRow(m_DataGridView_Equipment, arr));
             System.Windows.Forms.DataGridViewCell cell = m_DataGridView_Equipment.Rows[(m_DataGridView_Equipment.Rows.Count - 1)].Cells[3];
             System.Windows.Forms.DataGridViewComboBoxCell ldgvcbTemp = ((System.Windows.Forms.DataGridViewComboBoxCell)(cell));
             if ((ldgvcbTemp != null))

@@ -94,7 +94,7 @@ namespace BravoVex.UserInterface
             // Column layout: 0 holds "-1", 1 is the selection flag as "true"/"false", 2 is the
             // name, 3 is the type combo box, and 4 is the ';'-joined procedure names. A new value
             // starts linked to every procedure.
-            m_DataGridView_ProcessValues_In.Rows.Add("-1", "false", "", "", sProceduresString);
+            m_DataGridView_ProcessValues_In.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In, "-1", "false", "", "", sProceduresString));
             DataGridViewCell td = m_DataGridView_ProcessValues_In.Rows[m_DataGridView_ProcessValues_In.Rows.Count - 1].Cells[3];
 
             DataGridViewComboBoxCell cb = (DataGridViewComboBoxCell)td;
@@ -222,7 +222,7 @@ namespace BravoVex.UserInterface
 
                     // Column 2 keeps the raw procedure name; the handler that writes the selection
                     // back reads it from there. Column 1 is display text only, e.g. "Fill (P1)".
-                    m_DataGridView_ProcessValues_In_Procedures.Rows.Add(sIsSelected, sProcedureFriendlyName , sProcedureName);
+                    m_DataGridView_ProcessValues_In_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In_Procedures, sIsSelected, sProcedureFriendlyName , sProcedureName));
                 }
 
                 String sMPVName = m_DataGridView_ProcessValues_In.Rows[iSelect].Cells[2].Value.ToString();
@@ -546,7 +546,7 @@ namespace BravoVex.UserInterface
                 }
             }
 
-            m_DataGridView_ProcessValues_Out.Rows.Add("-1", "false", "", "", sProceduresString);
+            m_DataGridView_ProcessValues_Out.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out, "-1", "false", "", "", sProceduresString));
             DataGridViewCell td = m_DataGridView_ProcessValues_Out.Rows[m_DataGridView_ProcessValues_Out.Rows.Count - 1].Cells[3];
 
             DataGridViewComboBoxCell cb = (DataGridViewComboBoxCell)td;
@@ -661,7 +661,7 @@ namespace BravoVex.UserInterface
                         sIsSelected = "true";
                     }
 
-                    m_DataGridView_ProcessValues_Out_Procedures.Rows.Add(sIsSelected, sProcedureFriendlyName, sProcedureName);
+                    m_DataGridView_ProcessValues_Out_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out_Procedures, sIsSelected, sProcedureFriendlyName, sProcedureName));
                 }
 
                 String sMPVName = m_DataGridView_ProcessValues_Out.Rows[iSelect].Cells[2].Value.ToString();
@@ -955,7 +955,7 @@ namespace BravoVex.UserInterface
         /// </summary>
         private void m_Button_ConfigParameters_Add_Click(object sender, EventArgs e)
         {
-            m_DataGridView_ConfigParameters.Rows.Add("-1", "false", "", "", "", "");
+            m_DataGridView_ConfigParameters.Rows.Add(FilledRow(m_DataGridView_ConfigParameters, "-1", "false", "", "", "", ""));
             DataGridViewCell td = m_DataGridView_ConfigParameters.Rows[m_DataGridView_ConfigParameters.Rows.Count - 1].Cells[3];
 
             DataGridViewComboBoxCell cb = (DataGridViewComboBoxCell)td;
@@ -1064,7 +1064,7 @@ namespace BravoVex.UserInterface
                     sValue = aExisting[sName];
                 }
 
-                m_DataGridView_ConfigParameters_Initialization.Rows.Add(sName, sValue);
+                m_DataGridView_ConfigParameters_Initialization.Rows.Add(FilledRow(m_DataGridView_ConfigParameters_Initialization, sName, sValue));
             }
         }
     }

@@ -257,7 +257,7 @@ namespace BravoVex.UserInterface
             // Column 0 starts at "-1", column 1 is the tick flag as text, 2 the name, 3 the type,
             // 4 the default value, 5 the comment and 6 the ';'-joined procedure struct names.
             temp = new String[] { "-1", "false", "", "", "", "", t_AssociatedProcedures };
-            m_DataGridView_ProcedureParameters.Rows.Add(temp);
+            m_DataGridView_ProcedureParameters.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters, temp));
 
             DataGridViewCell cell = m_DataGridView_ProcedureParameters.Rows[m_DataGridView_ProcedureParameters.Rows.Count - 1].Cells[3];
             var DVComboBoxCell = (DataGridViewComboBoxCell)cell;
@@ -392,7 +392,7 @@ namespace BravoVex.UserInterface
                     t_isUse = "true";
                 }
 
-                m_DataGridView_ProcedureParameters_Procedures.Rows.Add(new String[] { t_isUse, t_ShowString, t_StructName });
+                m_DataGridView_ProcedureParameters_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters_Procedures, new String[] { t_isUse, t_ShowString, t_StructName }));
             }
 
             string t_Name = m_DataGridView_ProcedureParameters.Rows[index].Cells[2].Value.ToString();
@@ -448,7 +448,7 @@ namespace BravoVex.UserInterface
                     t_EntryValue = lT_Initialization[t_EntryName];
                 }
 
-                m_DataGridView_ProcedureParameters_Initialization.Rows.Add(new String[] { t_EntryName, t_EntryValue });
+                m_DataGridView_ProcedureParameters_Initialization.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters_Initialization, new String[] { t_EntryName, t_EntryValue }));
             }
         }
 
@@ -769,7 +769,7 @@ namespace BravoVex.UserInterface
                 }
             }
             temp = new String[] { "-1", "false", "", "", "", "", t_AssociatedProcedures };
-            m_DataGridView_ReportValues.Rows.Add(temp);
+            m_DataGridView_ReportValues.Rows.Add(FilledRow(m_DataGridView_ReportValues, temp));
 
             DataGridViewCell cell = m_DataGridView_ReportValues.Rows[m_DataGridView_ReportValues.Rows.Count - 1].Cells[3];
             var DVComboBoxCell = (DataGridViewComboBoxCell)cell;
@@ -890,7 +890,7 @@ namespace BravoVex.UserInterface
                     t_isUse = "true";
                 }
 
-                m_DataGridView_ReportValues_Procedures.Rows.Add(new String[] { t_isUse, t_ShowString, t_StructName });
+                m_DataGridView_ReportValues_Procedures.Rows.Add(FilledRow(m_DataGridView_ReportValues_Procedures, new String[] { t_isUse, t_ShowString, t_StructName }));
             }
 
             string t_Name = m_DataGridView_ReportValues.Rows[index].Cells[2].Value.ToString();
@@ -945,7 +945,7 @@ namespace BravoVex.UserInterface
                     t_EntryValue = lT_Initialization[t_EntryName];
                 }
 
-                m_DataGridView_ReportValues_Initialization.Rows.Add(new String[] { t_EntryName, t_EntryValue });
+                m_DataGridView_ReportValues_Initialization.Rows.Add(FilledRow(m_DataGridView_ReportValues_Initialization, new String[] { t_EntryName, t_EntryValue }));
             }
         }
 

@@ -535,7 +535,7 @@ namespace BravoVex.UserInterface
                 // index, 1 selected, 2 name, 3 tag name, 4 tag description, 5 procedure ID, 6
                 // self-completing. Every row starts unselected. bool.ToString writes "True" or
                 // "False", which the reader accepts because it lowercases before comparing.
-                this.m_DataGridView_Procedures.Rows.Add(new string[] { data.m_Index.ToString(), "false", data.m_Name, data.m_TagName, data.m_TagDescription , data.m_ProcedureID.ToString(), data.m_IsSelfCompleting.ToString() });
+                this.m_DataGridView_Procedures.Rows.Add(FilledRow(this.m_DataGridView_Procedures, new string[] { data.m_Index.ToString(), "false", data.m_Name, data.m_TagName, data.m_TagDescription , data.m_ProcedureID.ToString(), data.m_IsSelfCompleting.ToString() }));
             }
             // The handler is called directly with null arguments to refresh dependent state after
             // the bulk load. CheckUsedProcedureIDs runs only after that, once all rows are in
@@ -575,6 +575,18 @@ namespace BravoVex.UserInterface
                 lMTPEquipment.Add(data);
             }
             return lMTPEquipment;
+        }
+
+        /// <summary>
+        /// A new row of the grid with its cells already filled. Mono's Rows.Add(values) inserts the
+        /// row first and fills it afterwards, raising CurrentCellChanged and CellValueChanged on
+        /// empty cells; adding a filled row gives the order .NET's Rows.Add(values) has.
+        /// </summary>
+        protected static DataGridViewRow FilledRow(DataGridView dataGridView, params object[] values)
+        {
+            DataGridViewRow row = (DataGridViewRow)dataGridView.RowTemplate.Clone();
+            row.CreateCells(dataGridView, values);
+            return row;
         }
         #endregion
     }
