@@ -40,7 +40,7 @@ namespace _3S.CoDeSys.Core.Objects
         public int CheckRelationships(IObject parentObject, IObject[] childObjects) => 0;
         public string GetContentString(ref long nPosition, ref int nLength, bool bWord) => string.Empty;
         public string GetPositionText(long nPosition) => string.Empty;
-        public void HandleRenamed() { }
+        public virtual void HandleRenamed() { }
         public virtual void Load(XElement element) { }
         public virtual void Save(XElement element) { }
 
@@ -120,6 +120,13 @@ namespace _3S.CoDeSys.Core.Objects
             if (Implementation is ISTImplementationObject st)
                 st.TextDocument.Text = Text(element, "Implementation");
         }
+
+        /// <summary>The declaration follows the object's new name: the name after the POU keyword (and the access modifiers) is replaced.</summary>
+        public override void HandleRenamed() => Declaration = s_header.Replace(Declaration, m => m.Groups[1].Value + MetaObject.Name, 1);
+
+        static readonly System.Text.RegularExpressions.Regex s_header = new System.Text.RegularExpressions.Regex(
+            @"^(\s*(?:FUNCTION_BLOCK|PROGRAM|FUNCTION|METHOD|INTERFACE)(?:\s+(?:PUBLIC|PRIVATE|PROTECTED|INTERNAL|FINAL|ABSTRACT))*\s+)\w+",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
 
         public override void Save(XElement element)
         {

@@ -212,11 +212,19 @@ namespace _3S.CoDeSys.Core.Objects
             return string.Join(".", names);
         }
 
-        /// <summary>The name unchanged when no object below the parent has it, else the first free "name_N".</summary>
+        /// <summary>
+        /// The name unchanged when no object in the parent's naming scope has it, else the first free "name_N".
+        /// A folder opens no scope: the scope is the nearest object above that is no folder, with everything
+        /// below it reached through folders.
+        /// </summary>
         public string GetUniqueName(int nProjectHandle, Guid parentGuid, Guid objectTypeGuid, string stName, out Guid existingGuid)
         {
             ProjectNode parent = parentGuid == Guid.Empty ? GetProject(nProjectHandle).Root : Node(nProjectHandle, parentGuid);
-            Func<string, ProjectNode> find = st => parent.ChildNodes.FirstOrDefault(n => string.Equals(n.Name, st, StringComparison.OrdinalIgnoreCase));
+            while (parent.IsFolder && parent.Parent != null)
+                parent = parent.Parent;
+            Func<ProjectNode, IEnumerable<ProjectNode>> scope = null;
+            scope = node => node.ChildNodes.SelectMany(n => n.IsFolder ? new[] { n }.Concat(scope(n)) : new[] { n });
+            Func<string, ProjectNode> find = st => scope(parent).FirstOrDefault(n => string.Equals(n.Name, st, StringComparison.OrdinalIgnoreCase));
             ProjectNode existing = find(stName);
             existingGuid = existing == null ? Guid.Empty : existing.ObjectGuid;
             if (existing == null)

@@ -17,6 +17,7 @@ namespace _3S.CoDeSys.Core.Objects
             { "Folder", typeof(FolderObject) },
             { "POU", typeof(POUObject) },
             { "Method", typeof(MethodObject) },
+            { "Action", typeof(ActionObject) },
             { "GVL", typeof(GVLObject) },
             { "Interface", typeof(InterfaceObjectImpl) },
             { "SymbolConfiguration", typeof(SymbolConfigObjectImpl) },
