@@ -15,7 +15,7 @@ namespace Tests
     {
         static readonly string[] s_defaultStates = { "RESETTING", "UNHOLDING", "HOLDING", "EXECUTE", "STARTING", "COMPLETING", "RESUMING", "PAUSING", "STOPPING", "ABORTING" };
 
-        /// <summary>Runs the command for the selection, as the context menu does, and answers the form it shows.</summary>
+        /// <summary>Runs the command for the selection, as the context menu does, and returns the form it shows.</summary>
         static CreateMTPServiceForm Open(PluginHost host, string stSelection)
         {
             host.Select(stSelection);
@@ -109,6 +109,103 @@ namespace Tests
             Assert.Contains("Drain : Festopatoolkit.Procedure( TagName := 'DrainTag' , TagDescription := '' , ProcedureID := 2 , IsSelfCompleting := TRUE );", pou.Declaration);
             Assert.EndsWith("Fill.assignRequiredEquipment(ADR(Pump));\nassignProcedure(ADR(Drain));\n", Body(Pou(host, "Device.Application.Dosing2.Internal.FB_Init")));
             Assert.Equal(s_defaultStates.Concat(new[] { "IDLE" }), host.Project.FindByDottedName("Device.Application.Dosing2.States").Children.Select(n => n.Name));
+        }
+
+        [Fact]
+        public void TheFormsChecksBlockTheSave()
+        {
+            var host = HostFixture.OpenSample();
+            int nObjects = host.Project.Root.Descendants().Count();
+            CreateMTPServiceForm form = Open(host, "Device.Application");
+            Button create = Get<Button>(form, "m_Button_Create");
+            Assert.False(create.Enabled);
+            Assert.Equal("!!! General !!!", Get<TabControl>(form, "m_TabControl").TabPages[0].Text);
+
+            Get<TextBox>(form, "m_TextBox_Name").Text = "PLC_PRG";
+            AddRow(form, 2, "Procedures", "Fill", "FillTag");
+            Assert.True(create.Enabled);
+            DataGridViewRow twin = AddRow(form, 2, "Procedures", "fill", "DrainTag");
+            Assert.Equal("MTP Service element not found", twin.Cells[2].ErrorText);
+            Assert.False(create.Enabled);
+            twin.Cells[2].Value = "Drain";
+            DataGridViewRow pump = AddRow(form, 3, "Equipment", "Pump");
+            Assert.Equal("Missing type of MTP Service", pump.Cells[3].ErrorText);
+            Assert.False(create.Enabled);
+            pump.Cells[3].Value = "AnaDrv";
+            Assert.True(create.Enabled);
+
+            // A name the application already holds: the function block is not created.
+            create.PerformClick();
+            Assert.Empty(Application.OpenForms.OfType<CreateMTPServiceForm>());
+            // No service type: nothing is written either.
+            form = Open(host, "Device.Application");
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Dosing";
+            AddRow(form, 2, "Procedures", "Fill", "FillTag");
+            Get<ComboBox>(form, "m_ComboBox_Type").Text = "";
+            Click(form, "m_Button_Create");
+            Assert.Equal(nObjects, host.Project.Root.Descendants().Count());
+        }
+
+        [Fact]
+        public void EditAsksBeforeDroppingWhatTheFunctionBlockHadWhenItWasLoaded()
+        {
+            var host = HostFixture.OpenSample();
+            CreateDosing(host);
+            CreateMTPServiceForm form = Open(host, "Device.Application.Dosing");
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Dosing2";
+            var fbInit = (ISTImplementationObject)Pou(host, "Device.Application.Dosing.Internal.FB_Init").Implementation;
+            fbInit.TextDocument.Text = fbInit.TextDocument.Text.Replace("assignProcedure(ADR(Fill));", "");
+
+            string stCaption = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (box != null)
+                {
+                    stCaption = box.Text;
+                    box.DialogResult = DialogResult.No;
+                }
+            };
+            timer.Start();
+            Click(form, "m_Button_Create");
+            timer.Dispose();
+            Assert.Equal("Warning: Inconsistencies in FB", stCaption);
+            Assert.Contains(form, Application.OpenForms.OfType<CreateMTPServiceForm>());
+            Click(form, "button_Cancel");
+            Assert.Empty(Application.OpenForms.OfType<CreateMTPServiceForm>());
+            Assert.NotNull(host.Project.FindByDottedName("Device.Application.Dosing"));
+        }
+
+        [Fact]
+        public void EditReadsHandWrittenDeclarationsAndFBInitCallsAndReloadRereadsThem()
+        {
+            var host = HostFixture.OpenSample();
+            ProjectNode app = host.Project.FindByDottedName("Device.Application");
+            var pou = new POUObject { Implementation = new STImplementationObject() };
+            pou.Declaration = "FUNCTION_BLOCK Mixer EXTENDS ServiceControl IMPLEMENTS IMixer\r\nVAR_INPUT\r\n\tbEnable : BOOL; // enables the mixer\r\nEND_VAR\r\nVAR\r\n"
+                + "\tMix : Festopatoolkit.Procedure(TagName := 'MixTag', TagDescription := 'Mixing', ProcedureID := 3, IsSelfCompleting := FALSE);\r\n"
+                + "\t(* the second one *)\r\n\tStir : Festopatoolkit.Procedure(\r\n\t\tTagName := 'StirTag',\r\n\t\tTagDescription := 'Stirring',\r\n\t\tProcedureID := 7,\r\n\t\tIsSelfCompleting := TRUE);\r\n"
+                + "\t{attribute 'symbol' := 'none'}\r\n\tMotor : REFERENCE TO Festopatoolkit.AnaDrv;\r\n"
+                + "\tSpeed : Festopatoolkit.AnaServParam(TagName := 'SpeedTag', TagDescription := 'Speed') := (VSclMax := 100.0, VUnit := 1010);\r\nEND_VAR\r\n";
+            var fbInit = new MethodObject { Declaration = "METHOD FB_Init : BOOL\r\n", Implementation = new STImplementationObject() };
+            var body = ((ISTImplementationObject)fbInit.Implementation).TextDocument;
+            body.Text = "FB_Init := TRUE;\r\n// assignProcedure(ADR(Old));\r\nassignProcedure( ADR( Mix ) );\r\nAssignProcedure(ADR(Stir));\r\n"
+                + "THIS^.Motor REF= Motor;\r\nassignRequiredEquipment(ADR(Motor));\r\nStir.assignRequiredEquipment(ADR(Motor));\r\nassignConfigParam(ADR(Speed));\r\n";
+            app.AddNode(Guid.Empty, pou, "Mixer", -1).AddNode(Guid.Empty, new FolderObject(), "Internal", -1).AddNode(Guid.Empty, fbInit, "FB_Init", -1);
+
+            CreateMTPServiceForm form = Open(host, "Device.Application.Mixer");
+            Assert.Equal("ServiceControl", Get<ComboBox>(form, "m_ComboBox_Type").Text);
+            Assert.Equal("Mix|MixTag|Mixing|3|False", Row(form, "Procedures", 0));
+            Assert.Equal("Stir|StirTag|Stirring|7|True", Row(form, "Procedures", 1));
+            Assert.Equal("Motor|AnaDrv|7", Row(form, "Equipment", 0));
+            Assert.Equal("Speed|AnaServParam|SpeedTag|Speed", Row(form, "ConfigParameters", 0));
+
+            pou.Declaration += "VAR\r\n\tDrain : Festopatoolkit.Procedure(TagName := 'DrainTag', ProcedureID := 9);\r\nEND_VAR\r\n";
+            body.Text += "assignProcedure(ADR(Drain));\r\n";
+            Click(form, "m_Button_Reload");
+            Assert.Equal("Drain|DrainTag||9|True", Row(form, "Procedures", 2));
+            Click(form, "button_Cancel");
         }
     }
 }

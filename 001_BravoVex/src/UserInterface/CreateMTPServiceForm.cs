@@ -580,12 +580,16 @@ namespace BravoVex.UserInterface
         /// <summary>
         /// A new row of the grid with its cells already filled. Mono's Rows.Add(values) inserts the
         /// row first and fills it afterwards, raising CurrentCellChanged and CellValueChanged on
-        /// empty cells; adding a filled row gives the order .NET's Rows.Add(values) has.
+        /// empty cells; adding a filled row gives the order .NET's Rows.Add(values) has. Mono's
+        /// check box cells show only bool values, so a "true" / "false" text is given as a bool.
         /// </summary>
         protected static DataGridViewRow FilledRow(DataGridView dataGridView, params object[] values)
         {
             DataGridViewRow row = (DataGridViewRow)dataGridView.RowTemplate.Clone();
             row.CreateCells(dataGridView, values);
+            foreach (DataGridViewCell cell in row.Cells)
+                if (cell is DataGridViewCheckBoxCell && cell.Value is string)
+                    cell.Value = cell.Value.ToString().ToLower() == "true";
             return row;
         }
         #endregion
