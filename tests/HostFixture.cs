@@ -14,7 +14,6 @@ namespace Tests
         public static PluginHost OpenSample()
         {
             PluginHost host = PluginHost.Boot();
-            _3S.CoDeSys.Core.SystemInstances.Engine = null; // the host's own engine, not one a test set
             string stPath = Path.Combine(Path.GetTempPath(), "sample-" + Guid.NewGuid().ToString("N") + ".project.xml");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sample.project.xml"), stPath);
             host.Open(stPath);

@@ -46,11 +46,11 @@ namespace Tests
 
         static string Body(DeclaredObject pou) => ((ISTImplementationObject)pou.Implementation).TextDocument.Text;
 
-        /// <summary>Creates the service Dosing with the procedure Fill and the equipment Pump.</summary>
-        static void CreateDosing(PluginHost host)
+        /// <summary>Creates the service Filling with the procedure Fill and the equipment Pump.</summary>
+        static void CreateFilling(PluginHost host)
         {
             CreateMTPServiceForm form = Open(host, "Device.Application");
-            Get<TextBox>(form, "m_TextBox_Name").Text = "Dosing";
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Filling";
             AddRow(form, 2, "Procedures", "Fill", "FillTag");
             AddRow(form, 3, "Equipment", "Pump", "AnaDrv");
             Click(form, "m_Button_Create");
@@ -60,21 +60,21 @@ namespace Tests
         public void CreateWritesTheFunctionBlockWithFBInitAndTheStateActions()
         {
             var host = HostFixture.OpenSample();
-            CreateDosing(host);
+            CreateFilling(host);
             Assert.Empty(Application.OpenForms.OfType<CreateMTPServiceForm>());
 
             host.Save();
             host.Open(host.Project.Path);
-            DeclaredObject pou = Pou(host, "Device.Application.Dosing");
-            Assert.StartsWith("FUNCTION_BLOCK Dosing EXTENDS ServiceControl\n", pou.Declaration);
+            DeclaredObject pou = Pou(host, "Device.Application.Filling");
+            Assert.StartsWith("FUNCTION_BLOCK Filling EXTENDS ServiceControl\n", pou.Declaration);
             Assert.Contains("Fill : Festopatoolkit.Procedure( TagName := 'FillTag' , TagDescription := '' , ProcedureID := 1 , IsSelfCompleting := TRUE );", pou.Declaration);
             Assert.Contains("Pump : REFERENCE TO Festopatoolkit.AnaDrv;", pou.Declaration);
             Assert.Equal("SUPER^();\n", Body(pou));
-            DeclaredObject fbInit = Pou(host, "Device.Application.Dosing.Internal.FB_Init");
+            DeclaredObject fbInit = Pou(host, "Device.Application.Filling.Internal.FB_Init");
             Assert.StartsWith("METHOD PUBLIC FB_Init : BOOL", fbInit.Declaration);
             Assert.Contains("Pump : REFERENCE TO Festopatoolkit.AnaDrv;", fbInit.Declaration);
             Assert.Contains("assignProcedure(ADR(Fill));\nTHIS^.Pump REF= Pump;\nassignRequiredEquipment(ADR(Pump));\nFill.assignRequiredEquipment(ADR(Pump));", Body(fbInit));
-            ProjectNode states = host.Project.FindByDottedName("Device.Application.Dosing.States");
+            ProjectNode states = host.Project.FindByDottedName("Device.Application.Filling.States");
             Assert.Equal(s_defaultStates, states.Children.Select(n => n.Name));
             foreach (ProjectNode node in states.Children.Cast<ProjectNode>())
             {
@@ -88,10 +88,10 @@ namespace Tests
         public void EditLoadsTheElementsBackAndWritesTheChanges()
         {
             var host = HostFixture.OpenSample();
-            CreateDosing(host);
-            CreateMTPServiceForm form = Open(host, "Device.Application.Dosing");
+            CreateFilling(host);
+            CreateMTPServiceForm form = Open(host, "Device.Application.Filling");
             Assert.Equal("Edit", Get<Button>(form, "m_Button_Create").Text);
-            Assert.Equal("Dosing", Get<TextBox>(form, "m_TextBox_Name").Text);
+            Assert.Equal("Filling", Get<TextBox>(form, "m_TextBox_Name").Text);
             Assert.Equal("ServiceControl", Get<ComboBox>(form, "m_ComboBox_Type").Text);
             Assert.Equal("Fill|FillTag||1|True", Row(form, "Procedures", 0));
             Assert.Equal("Pump|AnaDrv|1", Row(form, "Equipment", 0));
@@ -100,15 +100,15 @@ namespace Tests
 
             AddRow(form, 2, "Procedures", "Drain", "DrainTag");
             Get<CheckBox>(form, "m_CheckBox_States_Idle").Checked = true;
-            Get<TextBox>(form, "m_TextBox_Name").Text = "Dosing2";
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Filling2";
             Click(form, "m_Button_Create");
 
-            Assert.Null(host.Project.FindByDottedName("Device.Application.Dosing"));
-            DeclaredObject pou = Pou(host, "Device.Application.Dosing2");
-            Assert.StartsWith("FUNCTION_BLOCK Dosing2 EXTENDS ServiceControl\n", pou.Declaration);
+            Assert.Null(host.Project.FindByDottedName("Device.Application.Filling"));
+            DeclaredObject pou = Pou(host, "Device.Application.Filling2");
+            Assert.StartsWith("FUNCTION_BLOCK Filling2 EXTENDS ServiceControl\n", pou.Declaration);
             Assert.Contains("Drain : Festopatoolkit.Procedure( TagName := 'DrainTag' , TagDescription := '' , ProcedureID := 2 , IsSelfCompleting := TRUE );", pou.Declaration);
-            Assert.EndsWith("Fill.assignRequiredEquipment(ADR(Pump));\nassignProcedure(ADR(Drain));\n", Body(Pou(host, "Device.Application.Dosing2.Internal.FB_Init")));
-            Assert.Equal(s_defaultStates.Concat(new[] { "IDLE" }), host.Project.FindByDottedName("Device.Application.Dosing2.States").Children.Select(n => n.Name));
+            Assert.EndsWith("Fill.assignRequiredEquipment(ADR(Pump));\nassignProcedure(ADR(Drain));\n", Body(Pou(host, "Device.Application.Filling2.Internal.FB_Init")));
+            Assert.Equal(s_defaultStates.Concat(new[] { "IDLE" }), host.Project.FindByDottedName("Device.Application.Filling2.States").Children.Select(n => n.Name));
         }
 
         [Fact]
@@ -139,7 +139,7 @@ namespace Tests
             Assert.Empty(Application.OpenForms.OfType<CreateMTPServiceForm>());
             // No service type: nothing is written either.
             form = Open(host, "Device.Application");
-            Get<TextBox>(form, "m_TextBox_Name").Text = "Dosing";
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Filling";
             AddRow(form, 2, "Procedures", "Fill", "FillTag");
             Get<ComboBox>(form, "m_ComboBox_Type").Text = "";
             Click(form, "m_Button_Create");
@@ -150,10 +150,10 @@ namespace Tests
         public void EditAsksBeforeDroppingWhatTheFunctionBlockHadWhenItWasLoaded()
         {
             var host = HostFixture.OpenSample();
-            CreateDosing(host);
-            CreateMTPServiceForm form = Open(host, "Device.Application.Dosing");
-            Get<TextBox>(form, "m_TextBox_Name").Text = "Dosing2";
-            var fbInit = (ISTImplementationObject)Pou(host, "Device.Application.Dosing.Internal.FB_Init").Implementation;
+            CreateFilling(host);
+            CreateMTPServiceForm form = Open(host, "Device.Application.Filling");
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Filling2";
+            var fbInit = (ISTImplementationObject)Pou(host, "Device.Application.Filling.Internal.FB_Init").Implementation;
             fbInit.TextDocument.Text = fbInit.TextDocument.Text.Replace("assignProcedure(ADR(Fill));", "");
 
             string stCaption = null;
@@ -174,7 +174,7 @@ namespace Tests
             Assert.Contains(form, Application.OpenForms.OfType<CreateMTPServiceForm>());
             Click(form, "button_Cancel");
             Assert.Empty(Application.OpenForms.OfType<CreateMTPServiceForm>());
-            Assert.NotNull(host.Project.FindByDottedName("Device.Application.Dosing"));
+            Assert.NotNull(host.Project.FindByDottedName("Device.Application.Filling"));
         }
 
         [Fact]
