@@ -64,9 +64,6 @@ namespace _3S.CoDeSys.Core.Components
 
         /// <summary>The shared instance of a registered class under its own type.</summary>
         public T GetShared<T>() where T : class => (T)GetSharedInstance(typeof(T));
-
-        /// <summary>Forgets the shared instances, so that the next request starts afresh.</summary>
-        public void ResetSharedInstances() => _shared.Clear();
     }
 }
 
