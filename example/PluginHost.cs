@@ -72,8 +72,19 @@ namespace Example
             foreach (IStandardCommand command in Commands)
             {
                 var category = (ICommandCategory)ComponentManager.Singleton.CreateInstance(command.Category);
-                yield return string.Format("[{0}] {1} ({2}): {3} | enabled: {4}, in context menu: {5}",
-                    category?.Text, command.Name, string.Join(" ", command.BatchCommand), command.Description.Replace("\n", " "), command.Enabled, command.IsVisible(true));
+                string stLine;
+                try
+                {
+                    stLine = string.Format("[{0}] {1} ({2}): {3} | enabled: {4}, in context menu: {5}",
+                        category?.Text, command.Name, string.Join(" ", command.BatchCommand), command.Description.Replace("\n", " "), command.Enabled, command.IsVisible(true));
+                }
+                catch (Exception ex)
+                {
+                    // A command that fails for the selection is reported as the host reports an error; the others are still listed.
+                    Engine.MessageService.Error(string.Join(" ", command.BatchCommand) + ": " + ex.Message);
+                    continue;
+                }
+                yield return stLine;
             }
         }
 

@@ -19,7 +19,15 @@ namespace Example
             var rest = args.Skip(1).ToList();
             if (rest.Count >= 2 && rest[0] == "--select")
             {
-                host.Select(rest[1]);
+                try
+                {
+                    host.Select(rest[1]);
+                }
+                catch (ArgumentException ex)
+                {
+                    Console.WriteLine(ex.Message);
+                    return 2;
+                }
                 rest.RemoveRange(0, 2);
             }
             if (rest.Count == 0)

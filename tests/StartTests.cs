@@ -17,6 +17,13 @@ namespace Tests
             IStandardCommand import = host.Find(new[] { "visuFromMTP", "parseMTP" });
             Assert.Equal(3, host.Commands.Count);
 
+            // Nothing selected: the create command's name fails; that is reported and the other two are listed.
+            var menu = host.Menu().ToList();
+            Assert.Equal(2, menu.Count);
+            Assert.Contains(menu, l => l.Contains("(visuFromMTP parseMTP)"));
+            Assert.Contains(menu, l => l.Contains("(visuToMTP createMTP)"));
+            Assert.Single(host.Engine.Messages, m => m.StartsWith("Error: MTP_Service createMTPService: "));
+
             host.Select("Device.Application");
             Assert.Equal("Create new MTP Service", create.Name);
             Assert.True(create.Enabled && create.IsVisible(true));
