@@ -533,7 +533,7 @@ namespace BravoVex.MTP_Export
             AlignNozzles(measNozzles, measMTPNozzles);
             AlignNozzles(logNozzles, logMTPNozzles);
 
-            foreach (var line in _mtpObjects.Values.OfType<AbstractVisualMTPConnectionLine>())
+            foreach (var line in _mtpObjects.Values.OfType<AbstractVisualMTPConnectionLine>().Where(l => !l.IsSubLine))
             {
                 line._pStart.CorrectOffset(line.Start.SurroundingRect.X - line.SurroundingRect.X, line.Start.SurroundingRect.Y - line.SurroundingRect.Y);
                 line._pEnd.CorrectOffset(line.End.SurroundingRect.X - line.SurroundingRect.X, line.End.SurroundingRect.Y - line.SurroundingRect.Y);
