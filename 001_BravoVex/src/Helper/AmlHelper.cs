@@ -73,6 +73,7 @@ namespace BravoVex.Helper
             {
                 xelAdd.Add(new XElement(MTPGlobals.MTPNamespace + "Description", stDescription));
             }
+            xelAdd.Add(new XElement(MTPGlobals.MTPNamespace + "DefaultValue", nDefValue));
             xelAdd.Add(new XElement(MTPGlobals.MTPNamespace + "Value", nValue));
 
             xel.Add(xelAdd);
