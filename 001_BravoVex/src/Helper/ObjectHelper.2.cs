@@ -724,11 +724,12 @@ namespace BravoVex.Helper
                 return retVal;
             }
 
-            System.Text.RegularExpressions.Regex regexVarOpen = new System.Text.RegularExpressions.Regex(@"(VAR[_\w\d]*)[\t ]*\r?\n", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            System.Text.RegularExpressions.Regex regexVarOpen = new System.Text.RegularExpressions.Regex(@"(?<![_\w])(VAR[_\w\d]*(?:[\t ]+(?:CONSTANT|RETAIN|PERSISTENT|NON_RETAIN))*)[\t ]*\r?\n", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             System.Text.RegularExpressions.Regex regexVarClose = new System.Text.RegularExpressions.Regex(@"END_VAR[\t ]*\r?[\n]?", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            // The type group allows dots and whitespace and stops at characters such as ';', '('
-            // or ':'. Anything after the type is read separately as partString.
-            System.Text.RegularExpressions.Regex regexVariable = new System.Text.RegularExpressions.Regex(@"([_\w\d]+)\s*:\s*([_\w\d\.\s]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            // The type group allows dots, whitespace, array bounds and string lengths, and stops at
+            // characters such as ';', ':' or a '(' that opens an FB_init list. Anything after the
+            // type is read separately as partString.
+            System.Text.RegularExpressions.Regex regexVariable = new System.Text.RegularExpressions.Regex(@"([_\w\d]+)\s*:\s*((?:[_\w\d\.\s]|\[[^\]]*\]|(?<=\bW?STRING\s*)\([^\)]*\))+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             System.Text.RegularExpressions.Regex regexBlockAssignValue = new System.Text.RegularExpressions.Regex(@"^\s*(?::=)\s*\(\s*([_\w\d\s,:=\.\$\^?/\\!§$%&\{\[\]\}\+\*#\<\>\-""\'\(\)/]+\s*\))", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             System.Text.RegularExpressions.Regex regexAssignValue = new System.Text.RegularExpressions.Regex(@"\s*([_\w\d\s]+)\s*:=\s*([_\w\d\s\.\$\^?/\\!§$%&\{\[\]\}\+\*#\<\>\-""\'\(\):/]+)\s*(?:,\s*//[^\n]*\n|,|\))?", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             System.Text.RegularExpressions.Regex regexCommentSingleLine = new System.Text.RegularExpressions.Regex(@"[\s]*//", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
@@ -1113,7 +1114,7 @@ namespace BravoVex.Helper
             }
 
             //var group missing?
-            if (nthVarGroup < goupCount && !createGroup)
+            if (nthVarGroup > goupCount && !createGroup)
             {
                 return;
             }
@@ -1123,6 +1124,10 @@ namespace BravoVex.Helper
             while (nthVarGroup > goupCount)
             {
                 //add new var group at the end of file
+                if (pouInterface.Length > 0 && !pouInterface.EndsWith("\n"))
+                {
+                    pouInterface = pouInterface + "\n";
+                }
                 pouInterface = pouInterface + varGroup;
                 pouInterface = pouInterface + "\n";
                 closeVarGroupPos = pouInterface.Length;
@@ -1201,7 +1206,7 @@ namespace BravoVex.Helper
             }
 
             //var group missing?
-            if (nthVarGroup < goupCount && !createGroup)
+            if (nthVarGroup > goupCount && !createGroup)
             {
                 return;
             }
@@ -1209,6 +1214,10 @@ namespace BravoVex.Helper
             while (nthVarGroup > goupCount)
             {
                 //add new var group at the end of file
+                if (pouInterface.Length > 0 && !pouInterface.EndsWith("\n"))
+                {
+                    pouInterface = pouInterface + "\n";
+                }
                 pouInterface = pouInterface + varGroup;
                 pouInterface = pouInterface + "\n";
                 closeVarGroupPos = pouInterface.Length;
