@@ -112,6 +112,24 @@ namespace Tests
         }
 
         [Fact]
+        public void RenamingAProcedureLeavesOneWhoseNameEndsLikeIt()
+        {
+            var host = HostFixture.OpenSample();
+            CreateMTPServiceForm form = Open(host, "Device.Application");
+            Get<TextBox>(form, "m_TextBox_Name").Text = "Filling";
+            AddRow(form, 2, "Procedures", "Prefill", "PrefillTag");
+            AddRow(form, 2, "Procedures", "Fill", "FillTag");
+            Click(form, "m_Button_Create");
+
+            form = Open(host, "Device.Application.Filling");
+            Get<DataGridView>(form, "m_DataGridView_Procedures").Rows[1].Cells[2].Value = "Top";
+            Click(form, "m_Button_Create");
+            string stDeclaration = Pou(host, "Device.Application.Filling").Declaration;
+            Assert.Contains("Prefill : Festopatoolkit.Procedure( TagName := 'PrefillTag'", stDeclaration);
+            Assert.Contains("Top : Festopatoolkit.Procedure( TagName := 'FillTag'", stDeclaration);
+        }
+
+        [Fact]
         public void TheFormsChecksBlockTheSave()
         {
             var host = HostFixture.OpenSample();

@@ -81,13 +81,13 @@ namespace BravoVex.Helper
                 // Regex.Escape makes the name match literally, so characters such as '.' or '[' in
                 // a name are not read as regex syntax. The comparison ignores case, and only the
                 // first match in the text is used.
-                rx = new System.Text.RegularExpressions.Regex("([\\t ]*)" + System.Text.RegularExpressions.Regex.Escape(pouVariableDeclaration_Old.m_Name) + "[\\t ]*:[\\t ]*", System.Text.RegularExpressions.RegexOptions.IgnoreCase); //"  <tab>VarName   <tab>:" or "    VarName      :"
+                rx = new System.Text.RegularExpressions.Regex("([\\t ]*)(?<!\\w)" + System.Text.RegularExpressions.Regex.Escape(pouVariableDeclaration_Old.m_Name) + "[\\t ]*:[\\t ]*", System.Text.RegularExpressions.RegexOptions.IgnoreCase); //"  <tab>VarName   <tab>:" or "    VarName      :"
             }
             else
             {
                 // The type must follow the colon directly, apart from tabs and spaces. The old
                 // type is escaped and compared without case, the same as the name.
-                rx = new System.Text.RegularExpressions.Regex("([\\t ]*)" + System.Text.RegularExpressions.Regex.Escape(pouVariableDeclaration_Old.m_Name) + "[\\t ]*:[\\t ]*" + System.Text.RegularExpressions.Regex.Escape(pouVariableDeclaration_Old.m_Type), System.Text.RegularExpressions.RegexOptions.IgnoreCase); //"  <tab>VarName   <tab>: <tab>VarType" or "    VarName      :           VarType"
+                rx = new System.Text.RegularExpressions.Regex("([\\t ]*)(?<!\\w)" + System.Text.RegularExpressions.Regex.Escape(pouVariableDeclaration_Old.m_Name) + "[\\t ]*:[\\t ]*" + System.Text.RegularExpressions.Regex.Escape(pouVariableDeclaration_Old.m_Type), System.Text.RegularExpressions.RegexOptions.IgnoreCase); //"  <tab>VarName   <tab>: <tab>VarType" or "    VarName      :           VarType"
             }
 
             System.Text.RegularExpressions.Match rxMatch = rx.Match(pouInterface);
