@@ -198,9 +198,8 @@ namespace BravoVex.Helper
 			Regex regexLine = new Regex(";", RegexOptions.IgnoreCase);
 			Regex regexAssignment = new Regex("([^:=;]+):=([^:=;]+);", RegexOptions.IgnoreCase);
 			Regex regexMethodCall = new Regex("\\s*([_\\w\\d\\.]+)\\s*\\(\\s*([^;]*)\\);", RegexOptions.IgnoreCase);
-			// [^REF=;] is a character class, so the sides may contain none of the letters R, E, F
-			// (in any case, because of IgnoreCase), '=' or ';'.
-			Regex regexRefAssignment = new Regex("([^REF=;]+)REF=([^REF=;]+);", RegexOptions.IgnoreCase);
+			// The sides may contain neither '=' nor ';'.
+			Regex regexRefAssignment = new Regex("([^=;]+)REF=([^=;]+);", RegexOptions.IgnoreCase);
 
 			Regex regexLineComment = new Regex("[\\s]*// ", RegexOptions.IgnoreCase);
 			Regex regexCommentBeginOfLine = new Regex("[\\s]*\\(\\*", RegexOptions.IgnoreCase);
@@ -484,7 +483,7 @@ namespace BravoVex.Helper
 			}
 
 			Regex regex = BuildPOU_ImplementationElement_Regex(pouImplementationElement_Old);
-			if(regex == null)
+			if(regex == null || string.IsNullOrEmpty(regex.ToString()))
 			{
 				return;
 			}
