@@ -83,7 +83,7 @@ namespace BravoVex.Helper
                 // Position and size are set before the element is attached to the parent screen.
                 visualFrameElem.SetRect(x, y, width, height);
 
-                IMetaObject parentObject = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, parentGuid);
+                IMetaObject parentObject = SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, parentGuid);
                 if (null == parentObject)
                     return false;
 
@@ -91,8 +91,9 @@ namespace BravoVex.Helper
                 if (null == iVisualObjectParent)
                     return false;
                 // The new frame is added to the element list of the object obtained through
-                // GetObjectToRead.
+                // GetObjectToModify, and the object is stored back into the project.
                 iVisualObjectParent.VisualElemList.Add(visualFrameElem);
+                SystemInstances.ObjectMgr.SetObject(parentObject, true, null);
                 
             }
             catch (Exception)
