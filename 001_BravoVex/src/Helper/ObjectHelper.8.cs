@@ -58,7 +58,7 @@ namespace BravoVex.Helper
                 if (m_ParentPOU_Guid != p.m_ParentPOU_Guid) { return false; }
                 // A null list and an empty list count as equal. A null list only differs from a
                 // list that holds entries.
-                if ((m_ltInitializerList != null) || (p.m_ltInitializerList != null))
+                if ((m_ltInitializerList != null) || (p.m_ltInitializerList != null) || (m_ltFB_InitList != null) || (p.m_ltFB_InitList != null))
                 { // Falls eine der beiden Listen leer ist
                     if ((m_ltInitializerList != null) && (p.m_ltInitializerList == null))
                     {// einmal Nullreferenz der 2. Referenz (p) entfernt
@@ -72,15 +72,14 @@ namespace BravoVex.Helper
                     {// einmal Nullreferenz der 1. Referenz (this) entfernt
                         if (p.m_ltFB_InitList.Count > 0) { return false; }
                     }
-                    else
-                    { // Listen sind gefüllt
+                    { // Listen abgleichen, null gilt als leer
                         // Equal counts are checked before matching, so an entry left over on
                         // either side is caught here.
-                        if (m_ltInitializerList.Count != p.m_ltInitializerList.Count) { return false; }
-                        if (m_ltFB_InitList.Count != p.m_ltFB_InitList.Count) { return false; }
+                        if ((m_ltInitializerList ?? new List<Tuple<string, string>>()).Count != (p.m_ltInitializerList ?? new List<Tuple<string, string>>()).Count) { return false; }
+                        if ((m_ltFB_InitList ?? new List<Tuple<string, string>>()).Count != (p.m_ltFB_InitList ?? new List<Tuple<string, string>>()).Count) { return false; }
 
                         // Alle Elemente der thisClass abgleichen
-                        foreach (Tuple<string, string> tFirst in m_ltInitializerList)
+                        foreach (Tuple<string, string> tFirst in (m_ltInitializerList ?? new List<Tuple<string, string>>()))
                         {
                             bool bFound = false;
                             foreach (Tuple<string, string> tSecound in p.m_ltInitializerList)
@@ -96,7 +95,7 @@ namespace BravoVex.Helper
                             if (!bFound) { return false; } // Element einer Liste hat kein Partner in der anderen Liste
                         }
                         // Alle Elemente der pClass abgleichen
-                        foreach (Tuple<string, string> tSecound in p.m_ltInitializerList)
+                        foreach (Tuple<string, string> tSecound in (p.m_ltInitializerList ?? new List<Tuple<string, string>>()))
                         {
                             bool bFound = false;
                             foreach (Tuple<string, string> tFirst in m_ltInitializerList)
@@ -111,7 +110,7 @@ namespace BravoVex.Helper
                         }
 
                         // Alle Elemente der thisClass abgleichen
-                        foreach (Tuple<string, string> tFirst in m_ltFB_InitList)
+                        foreach (Tuple<string, string> tFirst in (m_ltFB_InitList ?? new List<Tuple<string, string>>()))
                         {
                             bool bFound = false;
                             foreach (Tuple<string, string> tSecound in p.m_ltFB_InitList)
@@ -125,7 +124,7 @@ namespace BravoVex.Helper
                             if (!bFound) { return false; } // Element einer Liste hat kein Partner in der anderen Liste
                         }
                         // Alle Elemente der pClass abgleichen
-                        foreach (Tuple<string, string> tSecound in p.m_ltFB_InitList)
+                        foreach (Tuple<string, string> tSecound in (p.m_ltFB_InitList ?? new List<Tuple<string, string>>()))
                         {
                             bool bFound = false;
                             foreach (Tuple<string, string> tFirst in m_ltFB_InitList)
