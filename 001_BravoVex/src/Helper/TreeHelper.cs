@@ -84,7 +84,7 @@ namespace BravoVex.Helper
                 {
                     resultingMetaObjectStub = metaObjectStub;
                 }
-                else
+                else if( metaObjectStub.ParentObjectGuid != Guid.Empty )
                 {
                     metaObjectStub = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle,metaObjectStub.ParentObjectGuid);
                 }
