@@ -89,33 +89,46 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void APipeThatTurnsACornerEndsOnTheNozzlesOfItsBlocks()
+        /// <summary>Puts the frames in place of the sample picture's (Dosing1 stays), exports and returns the picture.</summary>
+        static XElement ExportPicture(params (string stInstance, string stSymbol, int x, int y, int width, int height)[] frames)
         {
             var host = HostFixture.OpenSample();
             XDocument project = XDocument.Load(host.Project.Path);
             XElement mainVisu = project.Descendants("Object").Single(o => (string)o.Attribute("Name") == "MainVisu");
             mainVisu.Elements("Element").Where(e => (string)e.Attribute("Name") == "Frame" && (string)e.Attribute("Instance") != "Dosing1").Remove();
-            XElement Frame(string stInstance, string stSymbol, int x, int y, int width, int height) =>
-                XElement.Parse($"<Element Name=\"Frame\" Instance=\"{stInstance}\" X=\"{x}\" Y=\"{y}\" Width=\"{width}\" Height=\"{height}\"><Frame><Visualization Name=\"ZalleviaPAToolkit.{stSymbol}\" /></Frame></Element>");
-            mainVisu.AddFirst(Frame("Source1", "hSource", 40, 100, 60, 40), Frame("PipeH", "hConductionLine", 95, 115, 110, 10),
-                Frame("PipeV", "vConductionLine", 200, 120, 10, 100), Frame("Sink1", "hSink", 200, 205, 60, 40));
+            mainVisu.AddFirst(frames.Select(f => XElement.Parse($"<Element Name=\"Frame\" Instance=\"{f.stInstance}\" X=\"{f.x}\" Y=\"{f.y}\" Width=\"{f.width}\" Height=\"{f.height}\"><Frame><Visualization Name=\"ZalleviaPAToolkit.{f.stSymbol}\" /></Frame></Element>")));
             project.Save(host.Project.Path);
             host.Open(host.Project.Path);
-            string stOut = Path.Combine(Path.GetTempPath(), "corner-" + Guid.NewGuid().ToString("N") + ".mtp");
+            string stOut = Path.Combine(Path.GetTempPath(), "pipes-" + Guid.NewGuid().ToString("N") + ".mtp");
             string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
 
             Assert.True(RunExport(host, new[] { stManager, stOut }, f => f.AcceptButton.PerformClick()));
 
             using (ZipArchive zip = ZipFile.OpenRead(stOut))
-            {
-                XElement picture = Named(Named(XDocument.Load(zip.GetEntry("Manifest.aml").Open()), "HMI"), "MainVisu");
-                var nozzles = picture.Descendants(Caex + "InternalElement").Where(e => e.Element(Caex + "ExternalInterface") != null)
-                    .ToDictionary(e => (string)e.Element(Caex + "ExternalInterface").Attribute("ID"), e => Value(e, "X") + "," + Value(e, "Y"));
-                var links = picture.Elements(Caex + "InternalLink").ToList();
-                Assert.Contains(links, l => (string)l.Attribute("Name") == "Sink1_PipeH");
-                Assert.All(links, l => Assert.Equal(nozzles[(string)l.Attribute("RefPartnerSideA")], nozzles[(string)l.Attribute("RefPartnerSideB")]));
-            }
+                return Named(Named(XDocument.Load(zip.GetEntry("Manifest.aml").Open()), "HMI"), "MainVisu");
+        }
+
+        [Fact]
+        public void APipeThatTurnsACornerEndsOnTheNozzlesOfItsBlocks()
+        {
+            XElement picture = ExportPicture(("Source1", "hSource", 40, 100, 60, 40), ("PipeH", "hConductionLine", 95, 115, 110, 10),
+                ("PipeV", "vConductionLine", 200, 120, 10, 100), ("Sink1", "hSink", 200, 205, 60, 40));
+
+            var nozzles = picture.Descendants(Caex + "InternalElement").Where(e => e.Element(Caex + "ExternalInterface") != null)
+                .ToDictionary(e => (string)e.Element(Caex + "ExternalInterface").Attribute("ID"), e => Value(e, "X") + "," + Value(e, "Y"));
+            var links = picture.Elements(Caex + "InternalLink").ToList();
+            Assert.Contains(links, l => (string)l.Attribute("Name") == "Sink1_PipeH");
+            Assert.All(links, l => Assert.Equal(nozzles[(string)l.Attribute("RefPartnerSideA")], nozzles[(string)l.Attribute("RefPartnerSideB")]));
+        }
+
+        [Fact]
+        public void APipeThatEndsOnTheBranchOfATIsLinkedToIt()
+        {
+            // Branch comes down onto Trunk, and Feed ends halfway down Branch.
+            XElement picture = ExportPicture(("Trunk", "hConductionLine", 100, 115, 200, 10), ("Branch", "vConductionLine", 195, 20, 10, 105),
+                ("Feed", "hConductionLine", 100, 65, 100, 10));
+
+            Assert.Contains("Branch_Feed", picture.Elements(Caex + "InternalLink").Select(l => (string)l.Attribute("Name")));
         }
 
         [Fact]

@@ -484,13 +484,13 @@ namespace BravoVex.MTP_Export
                        if (horizonDir == true)
                        {
                             _l.SurroundingRect = new Rectangle(_l.SurroundingRect.X, _l.SurroundingRect.Y,
-                                _l.SurroundingRect.Width, _l.SurroundingRect.Height + _l.SurroundingRect.Y - distY + 10);
+                                _l.SurroundingRect.Width, distY + 10 - _l.SurroundingRect.Y);
                             _l.End.MoveTo(_l.End.SurroundingRect.X, distY);
                         }
                         else
                         {
                             _l.SurroundingRect = new Rectangle(_l.SurroundingRect.X, _l.SurroundingRect.Y,
-                                _l.SurroundingRect.Width - _l.SurroundingRect.X + distX - 10, _l.SurroundingRect.Height);
+                                distX + 10 - _l.SurroundingRect.X, _l.SurroundingRect.Height);
                             _l.End.MoveTo(distX, _l.End.SurroundingRect.Y);
                         }
 
