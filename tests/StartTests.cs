@@ -17,12 +17,13 @@ namespace Tests
             IStandardCommand import = host.Find(new[] { "visuFromMTP", "parseMTP" });
             Assert.Equal(3, host.Commands.Count);
 
-            // Nothing selected: the create command's name fails; that is reported and the other two are listed.
+            // Nothing selected: all three are listed, the create command under its create name.
             var menu = host.Menu().ToList();
-            Assert.Equal(2, menu.Count);
+            Assert.Equal(3, menu.Count);
+            Assert.Contains(menu, l => l.Contains("Create new MTP Service (MTP_Service createMTPService)"));
             Assert.Contains(menu, l => l.Contains("(visuFromMTP parseMTP)"));
             Assert.Contains(menu, l => l.Contains("(visuToMTP createMTP)"));
-            Assert.Single(host.Engine.Messages, m => m.StartsWith("Error: MTP_Service createMTPService: "));
+            Assert.DoesNotContain(host.Engine.Messages, m => m.StartsWith("Error:"));
 
             host.Select("Device.Application");
             Assert.Equal("Create new MTP Service", create.Name);

@@ -60,9 +60,9 @@ namespace BravoVex.MTP_Export
         {
             get
             {
-                // Indexes SelectedSVNodes[0] without checking for null or empty, so it throws when
-                // nothing is selected. The label switches to "edit" when a POU is selected.
-                if (APEnvironment.Engine.Projects.PrimaryProject != null && typeof(IPOUObject).IsAssignableFrom(APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes[0].ObjectType))
+                // Falls back to "create" when nothing is selected. The label switches to "edit" when
+                // a POU is selected.
+                if (APEnvironment.Engine.Projects.PrimaryProject != null && APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes != null && APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes.Length > 0 && typeof(IPOUObject).IsAssignableFrom(APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes[0].ObjectType))
                 {
                     return Resources.EditMTPServiceCommandDescription;
                 }
@@ -111,7 +111,7 @@ namespace BravoVex.MTP_Export
             {
                 // Same POU test as Description, so the name and description always agree on create
                 // versus edit.
-                if (APEnvironment.Engine.Projects.PrimaryProject != null && typeof(IPOUObject).IsAssignableFrom(APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes[0].ObjectType))
+                if (APEnvironment.Engine.Projects.PrimaryProject != null && APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes != null && APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes.Length > 0 && typeof(IPOUObject).IsAssignableFrom(APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes[0].ObjectType))
                 {
                     return Resources.EditMTPServiceCommandName;
                 }
