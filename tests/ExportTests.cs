@@ -87,6 +87,12 @@ namespace Tests
                 Assert.Equal(new[] { "MaxAmount", "Dose", "V101", "FlowIn" }, service.Descendants(Caex + "InternalElement").Select(e => (string)e.Attribute("Name")));
                 Assert.Equal("PLC_PRG_FlowIn", (string)Named(aml, "ProcessValues").Element(Caex + "InternalElement").Attribute("Name"));
             }
+
+            // A second export of the project goes to the path that it is given.
+            string stOther = Path.ChangeExtension(stMtp, ".second.mtp");
+            string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
+            Assert.True(RunExport(host, new[] { stManager, stOther }, f => f.AcceptButton.PerformClick()));
+            Assert.True(File.Exists(stOther));
         }
 
         /// <summary>Puts the frames in place of the sample picture's (Dosing1 stays), exports and returns the picture.</summary>

@@ -51,8 +51,10 @@ namespace BravoVex.MTP_Export
             MTPGlobals.DeviceName = TreeHelper.GetDevice(TreeHelper.GetApplicationNode(metaObject.ProjectHandle, metaObject.ObjectGuid).ObjectGuid).DeviceInfo.Name;
 
             // The globals are only set up again on the first run or when the project name changes.
-            // A later call for the same project keeps the file path and other settings from the
-            // earlier call, and the creator below reads MTPGlobals.FileName, not stMTPFilePath.
+            // A later call for the same project keeps the other settings from the earlier call,
+            // but the file path is always taken from this call. The creator below reads
+            // MTPGlobals.FileName.
+            MTPGlobals.FileName = stMTPFilePath;
             if (MTPGlobals.isPrepared == false || MTPGlobals.ProjectName != stProjectName)
             {
                 MTPGlobals.FileName = stMTPFilePath;
@@ -89,9 +91,9 @@ namespace BravoVex.MTP_Export
                 // before each pass, or objects and nozzles from the previous screen would leak
                 // into this one.
                 _log.Clear();
-                _mtpObjects.Clear();
+                _mtpObjects = new LDictionary<ushort, AbstractVisualMTPObject>();
                 _free_nozzles.Clear();
-                _dInstanceName2MTPObject.Clear();
+                _dInstanceName2MTPObject = new LDictionary<string, AbstractVisualMTPObject>();
 
                 LList<AbstractVisualMTPObject> visuObjects;
 
@@ -112,9 +114,8 @@ namespace BravoVex.MTP_Export
                 // connection lines and free nozzles prepared in the same way.
                 visuObjects = PrepareVisualObjects();
 
-                // MTPData receives the live _mtpObjects and _dInstanceName2MTPObject instances,
-                // not copies, and those members are cleared at the start of the next pass.
-                // Anything that needs them must read them before the loop moves on.
+                // MTPData receives the _mtpObjects and _dInstanceName2MTPObject instances of this
+                // pass. The next pass creates new instances, so these stay with this screen.
                 data.Add(new MTPData(visu, visuObjects, _free_nozzles.ToArray(), _log.ToArray(), _mtpObjects, _dInstanceName2MTPObject, success));
             }
 
@@ -365,7 +366,8 @@ namespace BravoVex.MTP_Export
 
                 foreach (var elem in notAssigned)
                 {
-                    _log.Add("skipped: " + elem.InstanceName);
+                    if (elem != null)
+                        _log.Add("skipped: " + elem.InstanceName);
                 }
             }
 
