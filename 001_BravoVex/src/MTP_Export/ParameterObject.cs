@@ -284,9 +284,8 @@ namespace BravoVex.MTP_Export
                         string refId = _names[1] + "_" + _names[2] + "_" + _names[3] + "_" + fbDescrVar.Name;
                         PrecompileScopeWrapper.SetRefID( refId, newRefId );
 
-                        // The test here uses the tag name, while InstanceList tests the variable
-                        // name.
-                        if( MtpFbHelper.isOpcUaVariable( fbDescrVar.AttributeDataType, _stTagName ) )
+                        // The test here uses the variable name, as InstanceList does.
+                        if( MtpFbHelper.isOpcUaVariable( fbDescrVar.AttributeDataType, fbDescrVar.Name ) )
                         {
                             XElement objInternalElement = new XElement( MTPGlobals.MTPNamespace + "ExternalInterface",
                                                                             new XAttribute( "Name"               , refId ),
