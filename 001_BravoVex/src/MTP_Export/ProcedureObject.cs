@@ -149,6 +149,12 @@ namespace BravoVex.MTP_Export
             _fbDescr = XDocHelper.GetFbDescrFromMTPDataObjectSUCLibElement(xDoc, mtpElem);
             if (_fbDescr == null)
                 throw null;
+            //take UserInstance from the declaration when the constructor did not set it
+            if (_stUserInstance == null && _dict.TryGetValue("UserInstance", out _stUserInstance))
+            {
+                if (_stUserInstance.StartsWith("\"") || _stUserInstance.StartsWith("'"))
+                    _stUserInstance = _stUserInstance.Trim(new char[] { '\"', '\'' });
+            }
             foreach (var v in _fbDescr.FbVariables)
             {
                 try
