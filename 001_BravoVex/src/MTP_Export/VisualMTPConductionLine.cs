@@ -290,7 +290,7 @@ namespace BravoVex.MTP_Export
                     {
                         // The constructor writes the new nozzle ids into mtpObjectsDict, so the
                         // segments become known to link lookups as a side effect.
-                        pNewLine = new VisualMTPConductionLine(ObjectType, ObjectId, sr.X, new_y, 1, sr.Height, _stName, _stInstanceName, nozzles_conduction, nozzles_measurement, _lineDirection, mtpObjectsDict);
+                        pNewLine = new VisualMTPConductionLine(ObjectType, ObjectId, sr.X, new_y, sr.Width, 1, _stName, _stInstanceName, nozzles_conduction, nozzles_measurement, _lineDirection, mtpObjectsDict);
 
                         int nIdx = mtpObjects.IndexOf(this);
                         if (nIdx >= 0)
@@ -300,7 +300,7 @@ namespace BravoVex.MTP_Export
                     }
                     else
                     {
-                        pNewLine = new VisualMTPConductionLine(ObjectType, ObjectId, sr.X, new_y, 1, sr.Height, _stName, _stInstanceName + "_" + i.ToString(), nozzles_conduction, nozzles_measurement, _lineDirection, mtpObjectsDict);
+                        pNewLine = new VisualMTPConductionLine(ObjectType, ObjectId, sr.X, new_y, sr.Width, 1, _stName, _stInstanceName + "_" + i.ToString(), nozzles_conduction, nozzles_measurement, _lineDirection, mtpObjectsDict);
 
                         mtpObjects.Add(pNewLine);
                     }
@@ -508,7 +508,7 @@ namespace BravoVex.MTP_Export
             }
             
             // Add internal links for measurement lines
-            for (i = 0; i < mtpLineObjects.Count-1; i++)
+            for (i = 0; i < mtpLineObjects.Count; i++)
             {
                 pLine1 = mtpLineObjects[i];
                 
@@ -518,7 +518,7 @@ namespace BravoVex.MTP_Export
                     if (pCndLine1 != null)
                     {
                         // Check all other objects
-                        for (j = i + 1; j < mtpLineObjects.Count; j++)
+                        for (j = 0; j < mtpLineObjects.Count; j++)
                         {
                             pLine2 = mtpLineObjects[j];
 
