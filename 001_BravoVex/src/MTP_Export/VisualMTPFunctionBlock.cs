@@ -1295,9 +1295,9 @@ namespace BravoVex.MTP_Export
                         {
                             sSigFBBase = new string[] { "ZalleviaPAToolkit".ToLowerInvariant(), sSigFBBase[0] };
                         }
-                        // A single-element base with another suffix causes an
-                        // IndexOutOfRangeException at this index.
-                        if (sSigFBBase[1].Equals("basicservicecontrol"))
+                        // A single-element base with another suffix is not processed here
+                        // or below.
+                        if (sSigFBBase.Length > 1 && sSigFBBase[1].Equals("basicservicecontrol"))
                         {
                             string[] sSigFB = sigFB.OrgName.ToLowerInvariant().Split(new char[] { '.' });
                             if (sSigFB.Length == 2)
