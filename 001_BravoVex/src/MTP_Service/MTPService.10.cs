@@ -126,9 +126,9 @@ namespace BravoVex.MTP_Service
                         }
 
                         MTPProcedureParameter_S mtpProcedureParameter = new MTPProcedureParameter_S();
-                        // This raw parameter text, including any "ADR(...)", is the name used when
+                        // This parameter text, with any "ADR(...)" removed, is the name used when
                         // no declaration is found. It is also the key for the ID lookup below.
-                        mtpProcedureParameter.m_Name = ie.m_Parameter;
+                        mtpProcedureParameter.m_Name = strParameterName;
                         // When a declaration exists, the converted declaration replaces the object
                         // created above, including its name.
                         if (dName2VariableDeclaration.ContainsKey(strParameterName))
