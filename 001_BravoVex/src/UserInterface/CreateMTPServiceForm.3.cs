@@ -804,7 +804,7 @@ namespace BravoVex.UserInterface
                 string updatedIds = "";
                 foreach (string usedProcedureId in usedProcedureIds)
                 {
-                    if ((updatedIds != ""))
+                    if ((updatedIds != "") && ((usedProcedureId != oldId) || (newId != "")))
                     {
                         updatedIds += ";";
                     }
@@ -832,7 +832,7 @@ namespace BravoVex.UserInterface
                     string lsProceduresUpdated = "";
                     foreach (string lsUsedID in lsProceduresArr)
                     {
-                        if ((lsProceduresUpdated != ""))
+                        if ((lsProceduresUpdated != "") && ((lsUsedID != oldId) || (newId != "")))
                         {
                             lsProceduresUpdated += ";";
                         }
@@ -861,7 +861,7 @@ namespace BravoVex.UserInterface
                     string lsProceduresUpdated = "";
                     foreach (string lsUsedID in lsProceduresArr)
                     {
-                        if ((lsProceduresUpdated != ""))
+                        if ((lsProceduresUpdated != "") && ((lsUsedID != oldId) || (newId != "")))
                         {
                             lsProceduresUpdated += ";";
                         }
