@@ -112,6 +112,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ATickedProcedureIsWrittenIntoTheRowWhoseListIsShown()
+        {
+            var host = HostFixture.OpenSample();
+            CreateMTPServiceForm form = Open(host, "Device.Application");
+            AddRow(form, 2, "Procedures", "Fill", "FillTag");
+            DataGridViewRow flow = AddRow(form, 4, "ProcessValues_In", "FlowIn", "AnaServParam");
+            DataGridViewRow level = AddRow(form, 4, "ProcessValues_In", "LevelIn", "AnaServParam");
+            // The current row is FlowIn's, while LevelIn is the one ticked row, whose list is shown.
+            Get<DataGridView>(form, "m_DataGridView_ProcessValues_In").CurrentCell = flow.Cells[1];
+            flow.Cells[1].Value = "false";
+            level.Cells[1].Value = "true";
+            DataGridView procedures = Get<DataGridView>(form, "m_DataGridView_ProcessValues_In_Procedures");
+            Assert.Equal("Procedures: LevelIn", procedures.Columns[1].HeaderText);
+
+            procedures[0, 0].Value = "false";
+            Assert.Equal("", level.Cells[4].Value);
+            Assert.Equal("1", flow.Cells[4].Value);
+            Click(form, "button_Cancel");
+        }
+
+        [Fact]
         public void RenamingAProcedureLeavesOneWhoseNameEndsLikeIt()
         {
             var host = HostFixture.OpenSample();

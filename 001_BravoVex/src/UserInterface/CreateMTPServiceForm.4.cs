@@ -394,7 +394,7 @@ namespace BravoVex.UserInterface
         }
 
         /// <summary>
-        /// Writes the ticked procedure names back into column 4 of the current process value row.
+        /// Writes the ticked procedure names back into column 4 of the ticked process value row.
         /// Ticking P1 and P3 gives "P1;P3", and ticking none gives "".
         /// </summary>
         private void m_DataGridView_ProcessValues_In_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -404,7 +404,14 @@ namespace BravoVex.UserInterface
                 return;
             }
 
-            int i = m_DataGridView_ProcessValues_In.CurrentRow.Index;
+            int i = -1;
+            for (int r = 0; r < m_DataGridView_ProcessValues_In.RowCount && i < 0; r++)
+            {
+                if (m_DataGridView_ProcessValues_In[1, r].Value.ToString().ToLower() == "true")
+                {
+                    i = r;
+                }
+            }
             if (i < 0)
             {
                 return;
@@ -895,7 +902,7 @@ namespace BravoVex.UserInterface
         }
 
         /// <summary>
-        /// Writes the ticked procedure names, ';'-joined, into column 4 of the current output row.
+        /// Writes the ticked procedure names, ';'-joined, into column 4 of the ticked output row.
         /// </summary>
         private void m_DataGridView_ProcessValues_Out_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
@@ -904,7 +911,14 @@ namespace BravoVex.UserInterface
                 return;
             }
 
-            int i = m_DataGridView_ProcessValues_Out.CurrentRow.Index;
+            int i = -1;
+            for (int r = 0; r < m_DataGridView_ProcessValues_Out.RowCount && i < 0; r++)
+            {
+                if (m_DataGridView_ProcessValues_Out[1, r].Value.ToString().ToLower() == "true")
+                {
+                    i = r;
+                }
+            }
             if (i < 0)
             {
                 return;
