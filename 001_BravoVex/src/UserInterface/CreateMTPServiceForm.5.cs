@@ -677,14 +677,27 @@ namespace BravoVex.UserInterface
 
         private void m_DataGridView_ProcedureParameters_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            // Writes back to the current parameter row. The checklist was built for the single
-            // ticked row.
+            // Writes back to the single ticked parameter row, the row the checklist was built for.
             if (m_DataGridView_ProcedureParameters.CurrentRow == null)
             {
                 return;
             }
 
-            int index = m_DataGridView_ProcedureParameters.CurrentRow.Index;
+            int index = -1;
+            for (int i_Row = 0; i_Row < m_DataGridView_ProcedureParameters.RowCount; i_Row++)
+            {
+                if (m_DataGridView_ProcedureParameters[1, i_Row].Value.ToString().ToLower() == "true")
+                {
+                    if (index < 0)
+                    {
+                        index = i_Row;
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+            }
             if (index < 0)
             {
                 return;
