@@ -181,7 +181,7 @@ namespace BravoVex.UserInterface
                     // The type of the current row decides which start value names stay in its
                     // dictionary. When the type changes, the stored values are passed through the
                     // filter together with the names allowed for the new type.
-                    var selected_type = this.m_DataGridView_ReportValues.Rows[current_row_idx].Cells[3].Value.ToString();
+                    var selected_type = Convert.ToString(this.m_DataGridView_ReportValues.Rows[current_row_idx].Cells[3].Value);
 
                     var names = GetInitializationNames_ReportValue(selected_type);
 
