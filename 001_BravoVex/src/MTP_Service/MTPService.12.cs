@@ -183,7 +183,7 @@ namespace BravoVex.MTP_Service
                         }
 
                         MTPReportValue_S mtpReportValue = new MTPReportValue_S();
-                        mtpReportValue.m_Name = implElem.m_Parameter;
+                        mtpReportValue.m_Name = strParameter;
                         if(dName2ResultDeclarations.ContainsKey(strParameter))
                         {
                             // Replaces the whole record, so name, type, tags and initialisation

@@ -135,9 +135,9 @@ namespace BravoVex.MTP_Service
                         }
 
                         mtpConfigParameter = new MTPConfigParameter_S();
-                        // If no declaration matches, the parameter keeps the raw call argument,
-                        // ADR wrapper included, as its name.
-                        mtpConfigParameter.m_Name = implementationElement.m_Parameter;
+                        // If no declaration matches, the parameter keeps the call argument,
+                        // without the ADR wrapper, as its name.
+                        mtpConfigParameter.m_Name = configParamName;
                         if (dName2VariableDeclaration.ContainsKey(configParamName))
                         {
                             mtpConfigParameter = ConvertPOU_VariableDeclaration2MTPConfigParameter(dName2VariableDeclaration[configParamName]);
