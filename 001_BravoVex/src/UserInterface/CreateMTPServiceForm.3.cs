@@ -554,7 +554,14 @@ namespace BravoVex.UserInterface
             {
                 return;
             }
-            int liCurrentRow = m_DataGridView_Equipment.CurrentRow.Index;
+            int liCurrentRow = -1;
+            for (int liRowIndex = 0; liRowIndex < m_DataGridView_Equipment.RowCount && liCurrentRow < 0; liRowIndex++)
+            {
+                if ((m_DataGridView_Equipment[1, liRowIndex].Value.ToString().ToLower() == "true"))
+                {
+                    liCurrentRow = liRowIndex;
+                }
+            }
             if ((liCurrentRow < 0))
             {
                 return;
@@ -567,7 +574,7 @@ namespace BravoVex.UserInterface
             {
                 return;
             }
-            // Rebuilds the current equipment's list from the ticked rows, in procedure grid order.
+            // Rebuilds the ticked equipment's list from the ticked rows, in procedure grid order.
             // For example, ticking IDs 1 and 3 gives "1;3".
             string newProcedureIDs = "";
             for (int liRow = 0; liRow < m_DataGridView_Equipment_Procedures.Rows.Count; liRow++)

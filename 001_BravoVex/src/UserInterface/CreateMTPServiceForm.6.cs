@@ -336,14 +336,18 @@ namespace BravoVex.UserInterface
         #region m_DataGridView_ReportValues_Procedures
 
         /// <summary>
-        /// Writes the checked procedures of the procedures grid into column 6 of the current report
+        /// Writes the checked procedures of the procedures grid into column 6 of the ticked report
         /// value row, joined by ";". For example, checked "Fill" and "Drain" give "Fill;Drain".
         /// </summary>
         private void m_DataGridView_ReportValues_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (this.m_DataGridView_ReportValues.CurrentRow == null) { return; }
 
-            int current_row_idx = this.m_DataGridView_ReportValues.CurrentRow.Index;
+            int current_row_idx = -1;
+            for (int i_Row = 0; i_Row < this.m_DataGridView_ReportValues.RowCount && current_row_idx < 0; i_Row++)
+            {
+                if (this.m_DataGridView_ReportValues[1, i_Row].Value.ToString().ToLower() == "true") { current_row_idx = i_Row; }
+            }
             if (current_row_idx < 0) { return; }
 
             if (this.m_DataGridView_ReportValues_Procedures.Rows == null) { return; }
