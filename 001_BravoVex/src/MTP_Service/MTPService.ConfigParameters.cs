@@ -232,7 +232,7 @@ namespace BravoVex.MTP_Service
                 // otherwise only the size is edited.
                 if (lMTPConfigParameters_Old.Count == 0 && lMTPConfigParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                     fbInitImplementation += "initConfigParamList(ADR(_configParams));\n";
                 }
                 else if (lMTPConfigParameters_Old.Count > 0 && lMTPConfigParameters_New.Count == 0)
@@ -277,7 +277,7 @@ namespace BravoVex.MTP_Service
                 pouVariableDeclaration.m_Assignment = s;
                 if (lMTPConfigParameters_Old.Count == 0 && lMTPConfigParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                 }
                 else if (lMTPConfigParameters_Old.Count > 0 && lMTPConfigParameters_New.Count == 0)
                 {
@@ -320,7 +320,7 @@ namespace BravoVex.MTP_Service
                 pouVariableDeclaration.m_Assignment = s;
                 if (lMTPConfigParameters_Old.Count == 0 && lMTPConfigParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                     fbInitImplementation += "ConfigParamsNames := ADR(_configParamsNamesPointers);\n";
                 }
                 else if (lMTPConfigParameters_Old.Count > 0 && lMTPConfigParameters_New.Count == 0)
@@ -363,7 +363,7 @@ namespace BravoVex.MTP_Service
                 pouVariableDeclaration.m_Assignment = s;
                 if (lMTPConfigParameters_Old.Count == 0 && lMTPConfigParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                 }
                 else if (lMTPConfigParameters_Old.Count > 0 && lMTPConfigParameters_New.Count == 0)
                 {
@@ -402,7 +402,7 @@ namespace BravoVex.MTP_Service
                 pouVariableDeclaration.m_Assignment = s;
                 if (lMTPConfigParameters_Old.Count == 0 && lMTPConfigParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                     fbInitImplementation += "ConfigParamsDescriptions := ADR(_configParamsDescriptionsPointers);\n";
                 }
                 else if (lMTPConfigParameters_Old.Count > 0 && lMTPConfigParameters_New.Count == 0)
@@ -447,7 +447,7 @@ namespace BravoVex.MTP_Service
                 pouVariableDeclaration.m_Assignment = s;
                 if (lMTPConfigParameters_Old.Count == 0 && lMTPConfigParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                 }
                 else if (lMTPConfigParameters_Old.Count > 0 && lMTPConfigParameters_New.Count == 0)
                 {
@@ -539,7 +539,7 @@ namespace BravoVex.MTP_Service
                         pouVariableDeclaration = ConvertMTPConfigParameter2POU_VariableDeclaration(mtpConfigParameter);
                         // New declarations are inserted with indent 4, while the generated arrays
                         // use 7.
-                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 4);
+                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ConfigParameter);
                         ObjectHelper.POU_ImplementationElement_S pouImplementationElement = new ObjectHelper.POU_ImplementationElement_S();
                         pouImplementationElement.m_Type = ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
                         pouImplementationElement.m_Method = "assignConfigParam";

@@ -165,7 +165,7 @@ namespace BravoVex.MTP_Service
                     // are made in the first pass only, so they are not applied twice.
                     if ((lMTPEquipments_Old.Count == 0) && (lMTPEquipments_New.Count > 0))
                     {
-                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 7, true);
+                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysService, true);
                         fbInitImplementation += "initRequiredEquipmentList(ADR(_requiredEquipment));\n";
                     }
                     else if ((lMTPEquipments_Old.Count > 0) && (lMTPEquipments_New.Count == 0))
@@ -276,7 +276,7 @@ namespace BravoVex.MTP_Service
                                     pouVariableDeclaration.m_Type += "0";
                                 }
                                 pouVariableDeclaration.m_Type += "] OF POINTER TO Festopatoolkit.DataAssembly";
-                                ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 8, true);
+                                ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysProcedures, true);
 
                                 var pouImplementationElement = new ObjectHelper.POU_ImplementationElement_S();
                                 pouImplementationElement.m_Type = ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
@@ -487,7 +487,7 @@ namespace BravoVex.MTP_Service
                             // The numbers passed with "VAR" and "VAR_INPUT" are the values given
                             // to the helper for placing the declaration. They must stay consistent
                             // with the other calls that add to the same sections.
-                            ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 1, true);
+                            ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.Equipment, true);
                             ObjectHelper.AddPOU_VariableDeclaration(ref fbInitInterface, pouVariableDeclaration, "VAR_INPUT", 2, true);
 
                             var pouImplementationElement = new ObjectHelper.POU_ImplementationElement_S();
@@ -567,7 +567,7 @@ namespace BravoVex.MTP_Service
                                     pouVariableDeclaration.m_Type += "0";
                                 }
                                 pouVariableDeclaration.m_Type += "] OF POINTER TO DataAssembly";
-                                ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", 8, true);
+                                ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, pouVariableDeclaration, "VAR", (int)POU_FB_VarBlocks_E.ArraysProcedures, true);
 
                                 var pouImplementationElement = new ObjectHelper.POU_ImplementationElement_S();
                                 pouImplementationElement.m_Type = ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;

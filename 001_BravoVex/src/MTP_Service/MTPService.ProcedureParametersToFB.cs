@@ -160,7 +160,7 @@ namespace BravoVex.MTP_Service
                 // declaration is edited in place, so the init lines are never added twice.
                 if (lMTPProcedureParameters_Old.Count == 0 && lMTPProcedureParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                     fbInitImplementation = fbInitImplementation + "initProcedureParamList(ADR(_procedureParams));\n";
                 }
                 else if (lMTPProcedureParameters_Old.Count > 0 && lMTPProcedureParameters_New.Count == 0)
@@ -210,7 +210,7 @@ namespace BravoVex.MTP_Service
                 structDecl.m_Assignment = assignment;
                 if (lMTPProcedureParameters_Old.Count == 0 && lMTPProcedureParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                 }
                 else if (lMTPProcedureParameters_Old.Count > 0 && lMTPProcedureParameters_New.Count == 0)
                 {
@@ -252,7 +252,7 @@ namespace BravoVex.MTP_Service
                 structDecl.m_Assignment = assignment;
                 if (lMTPProcedureParameters_Old.Count == 0 && lMTPProcedureParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                     // The init code stores the pointer table's address in ProcedureParamsNames.
                     // The removal branch below must use exactly the same left and right sides to
                     // find this line again.
@@ -302,7 +302,7 @@ namespace BravoVex.MTP_Service
                 structDecl.m_Assignment = assignment;
                 if (lMTPProcedureParameters_Old.Count == 0 && lMTPProcedureParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                 }
                 else if (lMTPProcedureParameters_Old.Count > 0 && lMTPProcedureParameters_New.Count == 0)
                 {
@@ -342,7 +342,7 @@ namespace BravoVex.MTP_Service
                 structDecl.m_Assignment = assignment;
                 if (lMTPProcedureParameters_Old.Count == 0 && lMTPProcedureParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                     fbInitImplementation = fbInitImplementation + "ProcedureParamsDescriptions := ADR(_procedureParamsDescriptionsPointers);\n";
                 }
                 else if (lMTPProcedureParameters_Old.Count > 0 && lMTPProcedureParameters_New.Count == 0)
@@ -392,7 +392,7 @@ namespace BravoVex.MTP_Service
                 structDecl.m_Assignment = assignment;
                 if (lMTPProcedureParameters_Old.Count == 0 && lMTPProcedureParameters_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 7);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService);
                 }
                 else if (lMTPProcedureParameters_Old.Count > 0 && lMTPProcedureParameters_New.Count == 0)
                 {
@@ -483,7 +483,7 @@ namespace BravoVex.MTP_Service
                         }
                         structDecl.m_Type += "] OF POINTER TO Festopatoolkit.ParameterElement";
 
-                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 8);
+                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysProcedures);
 
                         ObjectHelper.POU_ImplementationElement_S implElement = new ObjectHelper.POU_ImplementationElement_S();
                         implElement.m_Type = ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
@@ -662,7 +662,7 @@ namespace BravoVex.MTP_Service
                         // The last argument of AddPOU_VariableDeclaration is 5 here, 7 for the
                         // list and name tables and 8 for per-procedure lists. What these values
                         // mean is defined by ObjectHelper.
-                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 5);
+                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ProcedureParameter);
                         ObjectHelper.POU_ImplementationElement_S implElement = new ObjectHelper.POU_ImplementationElement_S();
                         implElement.m_Type = ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
                         implElement.m_Method = "assignProcedureParam";
@@ -732,7 +732,7 @@ namespace BravoVex.MTP_Service
                             }
                             structDecl.m_Type += "] OF POINTER TO ParameterElement";
 
-                            ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", 8);
+                            ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, structDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysProcedures);
 
                             ObjectHelper.POU_ImplementationElement_S implElement = new ObjectHelper.POU_ImplementationElement_S();
                             implElement.m_Type = ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;

@@ -38,7 +38,7 @@ namespace BravoVex.MTP_Service
                 // change just edits the array bounds.
                 if (lMTPProcedureDatas_Old.Count == 0 && lMTPProcedureDatas_New.Count > 0)
                 {
-                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", 7, true);
+                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", (int)POU_FB_VarBlocks_E.ArraysService, true);
                     fbInitImplementation += "initProcedureList(ADR(_procedures));\n";
                 }
                 else if (lMTPProcedureDatas_Old.Count > 0 && lMTPProcedureDatas_New.Count == 0)
@@ -68,7 +68,7 @@ namespace BravoVex.MTP_Service
                 // because a tag name can change without the count changing.
                 if (lMTPProcedureDatas_Old.Count == 0 && lMTPProcedureDatas_New.Count > 0)
                 {
-                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", 7, true);
+                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", (int)POU_FB_VarBlocks_E.ArraysService, true);
                 }
                 else if (lMTPProcedureDatas_Old.Count > 0 && lMTPProcedureDatas_New.Count == 0)
                 {
@@ -90,7 +90,7 @@ namespace BravoVex.MTP_Service
                 vd.m_Assignment = leftSideOfAssignment;
                 if (lMTPProcedureDatas_Old.Count == 0 && lMTPProcedureDatas_New.Count > 0)
                 {
-                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", 7, true);
+                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", (int)POU_FB_VarBlocks_E.ArraysService, true);
                 }
                 else if (lMTPProcedureDatas_Old.Count > 0 && lMTPProcedureDatas_New.Count == 0)
                 {
@@ -176,7 +176,7 @@ namespace BravoVex.MTP_Service
                         if (isSimpleService == false)
                         {
                             Helper.ObjectHelper.POU_VariableDeclaration_S vd = ConvertMTPProcedureData(x);
-                            Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", 0, true);//for now, its always VAR
+                            Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, vd, "VAR", (int)POU_FB_VarBlocks_E.Procedures, true);//for now, its always VAR
                         }
                         Helper.ObjectHelper.POU_ImplementationElement_S pe = new Helper.ObjectHelper.POU_ImplementationElement_S();
                         pe.m_Type = Helper.ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall; pe.m_Method = "assignProcedure"; pe.m_Parameter = "ADR(" + x.m_Name + ")";

@@ -180,7 +180,7 @@ namespace BravoVex.MTP_Service
                 // both, and a change in count only rewrites the declared bounds.
                 if(lMTPProcessValues_Ins_Old.Count == 0 && lMTPProcessValues_Ins_New.Count > 0)
                 {
-                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface            , processValuesIoVariable, "VAR"      , 7, true);
+                    ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface            , processValuesIoVariable, "VAR"      , (int)POU_FB_VarBlocks_E.ArraysService, true);
 
                     fbInitImplementation += "initProcessValueInList(ADR(_processValuesIn));\n";
                 }
@@ -306,7 +306,7 @@ namespace BravoVex.MTP_Service
 
                         procedureIoVariable.m_Type       += "] OF POINTER TO Festopatoolkit.InputElement";
 
-                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface           , procedureIoVariable, "VAR"      , 8, true);
+                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface           , procedureIoVariable, "VAR"      , (int)POU_FB_VarBlocks_E.ArraysProcedures, true);
 
                         POU_ImplementationElement_S procedureIoVariableImplementation = new POU_ImplementationElement_S();
                         procedureIoVariableImplementation.m_Type                      = POU_ImplementationElement_S.Type_E.MethodCall;
@@ -533,7 +533,7 @@ namespace BravoVex.MTP_Service
                     {
                         POU_VariableDeclaration_S newVariable = ConvertMTPProcessValues_In(processValueIn_New);
 
-                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface    , newVariable, "VAR"      , 2, true);
+                        ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface    , newVariable, "VAR"      , (int)POU_FB_VarBlocks_E.ProcessValues_In, true);
                         ObjectHelper.AddPOU_VariableDeclaration(ref fbInitInterface , newVariable, "VAR_INPUT", 3, true);
 
                         POU_ImplementationElement_S newImplementations  = new POU_ImplementationElement_S();
@@ -623,7 +623,7 @@ namespace BravoVex.MTP_Service
 
                             procedureIoVariable.m_Type      += "] OF POINTER TO InputElement";
 
-                            ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface    , procedureIoVariable, "VAR"        , 8, true);
+                            ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface    , procedureIoVariable, "VAR"        , (int)POU_FB_VarBlocks_E.ArraysProcedures, true);
 
                             POU_ImplementationElement_S procedureIoVariableImplementation = new POU_ImplementationElement_S();
                             procedureIoVariableImplementation.m_Type                      = POU_ImplementationElement_S.Type_E.MethodCall;

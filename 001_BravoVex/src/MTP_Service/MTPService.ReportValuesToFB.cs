@@ -136,7 +136,7 @@ namespace BravoVex.MTP_Service {
                 // to none removes both, and any other size change only edits the bound. If the
                 // size stays the same, nothing here is touched.
                 if (lMTPReportValues_Old.Count == 0 && lMTPReportValues_New.Count > 0) {
-                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", 7, true);
+                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService, true);
                     // This appends the text directly instead of going through
                     // AddPOU_ImplementationElement.
                     fbInitImplementation += "initReportValueList(ADR(_reportValues));\n";
@@ -181,7 +181,7 @@ namespace BravoVex.MTP_Service {
                 sAssignment += " ]";
                 tVariableDecl.m_Assignment = sAssignment;
                 if (lMTPReportValues_Old.Count == 0 && lMTPReportValues_New.Count > 0) {
-                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", 7, true);
+                    Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysService, true);
                 }
                 else if (lMTPReportValues_Old.Count > 0 && lMTPReportValues_New.Count == 0) {
                     Helper.ObjectHelper.DeletePOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, true);
@@ -263,7 +263,7 @@ namespace BravoVex.MTP_Service {
                                 tVariableDecl.m_Type += "0";
                             }
                             tVariableDecl.m_Type += "] OF POINTER TO Festopatoolkit.IReportValue";
-                            Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", 8, true);
+                            Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysProcedures, true);
                             tImplementation = new Helper.ObjectHelper.POU_ImplementationElement_S();
                             tImplementation.m_Type = Helper.ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
                             tImplementation.m_Method = KeyValuePair.Value.m_Name + ".initReportValueList";
@@ -419,7 +419,7 @@ namespace BravoVex.MTP_Service {
                 foreach (UserInterface.CreateMTPServiceForm.MTPReportValue_S _MTPReportValue in lMTPReportValues_New) {
                     if (_MTPReportValue.m_Index < 0) {
                         tVariableDecl = ConvertMTPReportValue2POU_VariableDeclaration(_MTPReportValue);
-                        Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", 6, true);
+                        Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", (int)POU_FB_VarBlocks_E.ReportValue, true);
                         tImplementation = new Helper.ObjectHelper.POU_ImplementationElement_S();
                         tImplementation.m_Type = Helper.ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
                         tImplementation.m_Method = "assignReportValue";
@@ -474,7 +474,7 @@ namespace BravoVex.MTP_Service {
                             tVariableDecl.m_Type += "0";
                         }
                         tVariableDecl.m_Type += "] OF POINTER TO IReportValue";
-                        Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", 8, true);
+                        Helper.ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface/*FB_MTPEventPOU_impl*/, tVariableDecl, "VAR", (int)POU_FB_VarBlocks_E.ArraysProcedures, true);
                         tImplementation = new Helper.ObjectHelper.POU_ImplementationElement_S();
                         tImplementation.m_Type = Helper.ObjectHelper.POU_ImplementationElement_S.Type_E.MethodCall;
                         tImplementation.m_Method = tMTPProcedure.m_Name + ".initReportValueList";
