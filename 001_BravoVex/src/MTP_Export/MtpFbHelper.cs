@@ -62,7 +62,7 @@ namespace BravoVex.MTP_Export
         }
 
         //--------------------------------------------------------------------------------------------------------
-        //TASK-ID 2014-11-019_E_001: Add eClass properties
+        //Add eClass properties
 
         public static void AddEClassFromFBAttributes(XElement xel, string stUserInstanceName,
                                                      IPrecompileScope precompScope)
@@ -164,7 +164,7 @@ namespace BravoVex.MTP_Export
         }
 
         //--------------------------------------------------------------------------------------------------------
-        //TASK-ID 2014-11-019_E_001: Export OPC UA variables which are in the SourceList of the SUC
+        //Export OPC UA variables which are in the SourceList of the SUC
         //That is, all FBs that have at least one OPC UA variable
 
         public static void AddFbVarsToSourceList(XDocument xDoc, XElement xel, IMetaObjectStub mosApplication,
@@ -427,7 +427,7 @@ namespace BravoVex.MTP_Export
 
 
         //--------------------------------------------------------------------------------------------------------
-        //TASK-ID 2014-11-019_E_002: Export OPC UA variables which are in the InstanceList of the SUC
+        //Export OPC UA variables which are in the InstanceList of the SUC
         //That is, all FBs that have at least one OPC UA variable
 
         public static void AddFbVarsToInstanceList(XElement xel, IMetaObjectStub mosApplication, string stUserInstanceName,
