@@ -420,21 +420,21 @@ namespace BravoVex.Helper
                 var project = APEnvironment.Engine.Projects.PrimaryProject;
 
                 // Retrieves all found POUs containing a variable of type PeaInformationLabel
-                var atestes = ObjectHelper.GetAllVariableDeclarationsForType(project.Handle, new List<string> { "PeaInformationLabel" }, true);
+                var peaInformationLabels = ObjectHelper.GetAllVariableDeclarationsForType(project.Handle, new List<string> { "PeaInformationLabel" }, true);
 
 
-                if (atestes != null)
+                if (peaInformationLabels != null)
                 {
                     // Exactly one declaration of the label type is required across the project;
                     // none or several stop the export with InvalidDataException.
-                    if (atestes.Count == 0)
+                    if (peaInformationLabels.Count == 0)
                         throw new InvalidDataException(global::BravoVex.Properties.Resources.ExceptionNoPeaInformationLabel);
-                    if (atestes.Count > 1)
+                    if (peaInformationLabels.Count > 1)
                         throw new InvalidDataException(global::BravoVex.Properties.Resources.ExceptionMoreThanOnePeaInformationLabel);
 
 
                     //-- Check Manufacturer URI
-                    string manURI = ObjectHelper.GetPOU_VariableDeclaration_InitLists_ElementValue(atestes[0], "ManufacturerURI");
+                    string manURI = ObjectHelper.GetPOU_VariableDeclaration_InitLists_ElementValue(peaInformationLabels[0], "ManufacturerURI");
                     // An empty initializer, or one that is just an empty quoted literal, counts as
                     // missing.
                     if (string.IsNullOrEmpty(manURI) || manURI == "''" || manURI == "\"\"")
@@ -442,13 +442,13 @@ namespace BravoVex.Helper
 
 
                     //-- Check Product Code
-                    string prodCode = ObjectHelper.GetPOU_VariableDeclaration_InitLists_ElementValue(atestes[0], "ProductCode");
+                    string prodCode = ObjectHelper.GetPOU_VariableDeclaration_InitLists_ElementValue(peaInformationLabels[0], "ProductCode");
                     if (string.IsNullOrEmpty(prodCode) || prodCode == "''" || prodCode == "\"\"")
                         throw new InvalidDataException(string.Format(global::BravoVex.Properties.Resources.ErrorMissingInstanceInputData, "PeaInformationLabel", "ProductCode"));
 
 
                     //-- Update variable initialization
-                    var ltVarInitList = atestes[0].m_ltInitializerList;
+                    var ltVarInitList = peaInformationLabels[0].m_ltInitializerList;
                     if (ltVarInitList != null)
                     {
                         foreach (Tuple<string, string> iSingleVar in ltVarInitList)
@@ -466,7 +466,7 @@ namespace BravoVex.Helper
 
 
                     //-- Update FBInterfaceMethods
-                    var FBInitList = atestes[0].m_ltFB_InitList;
+                    var FBInitList = peaInformationLabels[0].m_ltFB_InitList;
                     if (FBInitList != null)
                     {
                         foreach (Tuple<string, string> iSingleVar in FBInitList)
@@ -480,10 +480,10 @@ namespace BravoVex.Helper
 
 
                     //-- Create the PEA information function block
-                    var metaObject = ObjectHelper.GetMetaObject(project.Handle, atestes[0].m_ParentPOU_Guid);
-                    string strInterfacePath = atestes[0].m_Name;
+                    var metaObject = ObjectHelper.GetMetaObject(project.Handle, peaInformationLabels[0].m_ParentPOU_Guid);
+                    string strInterfacePath = peaInformationLabels[0].m_Name;
                     if (metaObject != null)
-                        strInterfacePath = metaObject.Name + "." + atestes[0].m_Name;
+                        strInterfacePath = metaObject.Name + "." + peaInformationLabels[0].m_Name;
 
                     var aPeaInformationLabel = new LDictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
                     aPeaInformationLabel["eClassVersion"] = "ECLASS-11.1";
@@ -494,18 +494,18 @@ namespace BravoVex.Helper
                     var aPeaInformationProperties = new LDictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
                   
                     aPeaInformationProperties["UserInstance"] = strInterfacePath;
-                    aPeaInformationProperties["TagName"] = atestes[0].m_Name;
+                    aPeaInformationProperties["TagName"] = peaInformationLabels[0].m_Name;
                     aPeaInformationProperties["TagDescription"] = "";
 
                     // The object index is taken before the add, so it equals the new count of
                     // mtpObjects.
-                    var localProps = new VisualMTPFunctionBlock(MTPObjectType.VS_Unknown, mtpObjects.Count + 1, 0, 0, 0, 0, atestes[0].m_Name, atestes[0].m_Name,
+                    var peaInformationBlock = new VisualMTPFunctionBlock(MTPObjectType.VS_Unknown, mtpObjects.Count + 1, 0, 0, 0, 0, peaInformationLabels[0].m_Name, peaInformationLabels[0].m_Name,
                         new VisuNozzleDescr[0], aPeaInformationLabel, aPeaInformationProperties, metaObject, true);
 
-                    mtpObjects.Add(localProps);
+                    mtpObjects.Add(peaInformationBlock);
 
                     //Add PeaInformation link to PEA Information Block
-                    SetAttributeSubElementValue(xelAutomationML, "PeaInformation", localProps._instanceGuid.ToString());
+                    SetAttributeSubElementValue(xelAutomationML, "PeaInformation", peaInformationBlock._instanceGuid.ToString());
                 }
             }
             

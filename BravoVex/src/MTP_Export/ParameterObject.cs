@@ -287,28 +287,28 @@ namespace BravoVex.MTP_Export
                         // The test here uses the variable name, as InstanceList does.
                         if( MtpFbHelper.isOpcUaVariable( fbDescrVar.AttributeDataType, fbDescrVar.Name ) )
                         {
-                            XElement objInternalElement = new XElement( MTPGlobals.MTPNamespace + "ExternalInterface",
+                            XElement xelExternalInterface = new XElement( MTPGlobals.MTPNamespace + "ExternalInterface",
                                                                             new XAttribute( "Name"               , refId ),
                                                                             new XAttribute( "RefBaseClassPath"   , "MTPCommunicationICLib/DataItem/OPCUAItem" ),
                                                                             new XAttribute( "ID"                 , newRefId.ToString() ) );
 
-                            string oderAsString = string.Format( Properties.Resources.AmlDescrRefIDSourceList, refId, _orgName );
-                            XElement objEmtoElement = new XElement( MTPGlobals.MTPNamespace + "Description", oderAsString );
-                            objInternalElement.Add( objEmtoElement );
+                            string description = string.Format( Properties.Resources.AmlDescrRefIDSourceList, refId, _orgName );
+                            XElement xelDescr = new XElement( MTPGlobals.MTPNamespace + "Description", description );
+                            xelExternalInterface.Add( xelDescr );
 
                             // Example: device D, names M and S, user instance U and variable V
                             // give "|var|D.M.S.U.V".
                             string valueId = "|var|" + MTPGlobals.DeviceName + "." + _names[0] + "." + _names[1] + "." + _stUserInstance + "." + fbDescrVar.Name;
 
-                            AmlHelper.AddStringElement( objInternalElement, "Identifier", string.Empty, string.Empty, valueId, "MTPCommunicationATLib/OPCUAStringNodeIDType" );
-                            AmlHelper.AddStringElement( objInternalElement, "Namespace", string.Empty, string.Empty, AmlConstants.VAL_NAMESPACE, null );
+                            AmlHelper.AddStringElement( xelExternalInterface, "Identifier", string.Empty, string.Empty, valueId, "MTPCommunicationATLib/OPCUAStringNodeIDType" );
+                            AmlHelper.AddStringElement( xelExternalInterface, "Namespace", string.Empty, string.Empty, AmlConstants.VAL_NAMESPACE, null );
 
                             string objectClass = this._short_mtp_type;
                             string objectClassAttributeName = MTPDataObjectSUCLib.getAttributeFromValueID( valueId );
                             string accessString = MTPDataObjectSUCLib.Instance.getAccess( objectClass, objectClassAttributeName );
-                            AmlHelper.AddUnsignedByteElement(objInternalElement, "Access", string.Empty, 0, MTPDataObjectSUCLib.convertAccessToByte( accessString ) );
+                            AmlHelper.AddUnsignedByteElement(xelExternalInterface, "Access", string.Empty, 0, MTPDataObjectSUCLib.convertAccessToByte( accessString ) );
 
-                            xel.Add( objInternalElement );
+                            xel.Add( xelExternalInterface );
                         }
                     }
                     catch (Exception exc)
@@ -346,7 +346,7 @@ namespace BravoVex.MTP_Export
                 // Example: names Mod, Svc and tag T1 give "Mod_Svc_T1_Instance".
                 string stIntName = _names[1] + "_" + _names[2] + "_" + _stTagName + "_Instance";
 
-                XElement objIntEleDynTimeToInhibit = new XElement( MTPGlobals.MTPNamespace + "InternalElement",
+                XElement xelInstance = new XElement( MTPGlobals.MTPNamespace + "InternalElement",
                                                                new XAttribute( "Name"               , stIntName ),
                                                                new XAttribute( "RefBaseSystemUnitPath", _full_mtp_type ),
                                                                new XAttribute( "ID"                 , Guid.NewGuid().ToString() ) );
@@ -370,7 +370,7 @@ namespace BravoVex.MTP_Export
                 XElement refIdAttributeVal = new XElement(MTPGlobals.MTPNamespace + "Value");
                 refIdAttributeVal.Value = PrecompileScopeWrapper.GetRefID( FullName ).ToString();
                 refIdAttribute.Add( refIdAttributeVal );
-                objIntEleDynTimeToInhibit.Add( refIdAttribute );
+                xelInstance.Add( refIdAttribute );
 
                 XElement addEle;
 
@@ -386,7 +386,7 @@ namespace BravoVex.MTP_Export
                         {
                             string objectClass = MTPDataObjectSUCLib.getObjectClassFromUnitPath( _fbDescr.SystemUnitPath );
                             string defaultVal = MTPDataObjectSUCLib.Instance.getDefaultValue( objectClass, fbVar.Name, fbVar.AttributeDataType, _dict );
-                            AmlHelper.AddFbVarElement( objIntEleDynTimeToInhibit, fbVar.Name, refIdIVar, null, defaultVal, fbVar.AttributeDataType );
+                            AmlHelper.AddFbVarElement( xelInstance, fbVar.Name, refIdIVar, null, defaultVal, fbVar.AttributeDataType );
                             continue;
                         }
 
@@ -421,7 +421,7 @@ namespace BravoVex.MTP_Export
                             refIdAttribute.Add( new XComment( fbVar.Name  + " was not set" ) );
                         }
 
-                        objIntEleDynTimeToInhibit.Add( refIdAttribute );
+                        xelInstance.Add( refIdAttribute );
                     }
                     catch (Exception exc)
                     {
@@ -431,18 +431,18 @@ namespace BravoVex.MTP_Export
 
                 refIdAttribute = new XElement( MTPGlobals.MTPNamespace + "SupportedRoleClass",
                                                new XAttribute( "RefRoleClassPath", "AutomationMLBaseRoleClassLib/AutomationMLBaseRole" ) );
-                objIntEleDynTimeToInhibit.Add( refIdAttribute );
+                xelInstance.Add( refIdAttribute );
 
                 // The instance is inserted ahead of an existing RoleRequirements child so that
                 // element stays last.
                 XElement roleReqEl = xel.Element( MTPGlobals.MTPNamespace + "RoleRequirements" );
                 if (roleReqEl != null)
                 {
-                    roleReqEl.AddBeforeSelf( objIntEleDynTimeToInhibit );
+                    roleReqEl.AddBeforeSelf( xelInstance );
                 }
                 else
                 {
-                    xel.Add( objIntEleDynTimeToInhibit );
+                    xel.Add( xelInstance );
                 }
             }
         }
@@ -479,7 +479,7 @@ namespace BravoVex.MTP_Export
 
                 string stRefSystemUnitPath = _full_serv_type;
 
-                XElement objIntEleDynTimeToInhibit = new XElement( MTPGlobals.MTPNamespace + "InternalElement",
+                XElement xelInstance = new XElement( MTPGlobals.MTPNamespace + "InternalElement",
                                                                new XAttribute( "Name"               , stIntName ),
                                                                new XAttribute( "RefBaseSystemUnitPath", stRefSystemUnitPath ),
                                                                new XAttribute( "ID"                 , Guid.NewGuid().ToString() ) );
@@ -504,13 +504,13 @@ namespace BravoVex.MTP_Export
                 // RefID in the instance list.
                 refIdAttributeVal.Value = PrecompileScopeWrapper.GetRefID( FullName ).ToString();
                 refIdAttribute.Add( refIdAttributeVal );
-                objIntEleDynTimeToInhibit.Add( refIdAttribute );
+                xelInstance.Add( refIdAttribute );
 
                 refIdAttribute = new XElement( MTPGlobals.MTPNamespace + "SupportedRoleClass",
                                                 new XAttribute( "RefRoleClassPath", "AutomationMLBaseRoleClassLib/AutomationMLBaseRole" ) );
-                objIntEleDynTimeToInhibit.Add( refIdAttribute );
+                xelInstance.Add( refIdAttribute );
 
-                xel.Add( objIntEleDynTimeToInhibit );
+                xel.Add( xelInstance );
             }
         }
     }
