@@ -390,17 +390,17 @@ namespace BravoVex.MTP_Export
                     mtpObjectType = MTPObjectType.VS_LogicalNozzle;
                 }
 
-                VisualMTPNozzle voman = new VisualMTPNozzle(mtpObjectType, _nozzles[i].ObjectId, nX, nY,
+                VisualMTPNozzle nozzleObject = new VisualMTPNozzle(mtpObjectType, _nozzles[i].ObjectId, nX, nY,
                                                             nWidth, nHeight, stName, stName + _nozzles[i].ObjectId.ToString());
                 // A slot bound to a real nozzle uses that nozzle's rectangle instead of the slot's
                 // own geometry.
                 if (i < _connectedNozzles.Length && _connectedNozzles[i] != null)
-                    voman.SurroundingRect = _connectedNozzles[i].SurroundingRect;
+                    nozzleObject.SurroundingRect = _connectedNozzles[i].SurroundingRect;
 
-                mtpObjectsDict[(ushort)_nozzles[i].ObjectId] = voman;
+                mtpObjectsDict[(ushort)_nozzles[i].ObjectId] = nozzleObject;
 
-                if (voman != null)
-                    voman.AddHMI(xel, mtpObjectsDict);
+                if (nozzleObject != null)
+                    nozzleObject.AddHMI(xel, mtpObjectsDict);
             }
         }
 
@@ -459,14 +459,13 @@ namespace BravoVex.MTP_Export
                 _parameter = new LList<ParameterObject>();
 
                        
-                string SimpleServiceControl = _mosApplication.Name;
+                string applicationName = _mosApplication.Name;
                 string ServicePOU = "";
 
                 IVariable vrbl = null;
                 ISignature sig = null;
                 IPrecompileScope scope = null;
-                string InpStanceName = _stUserInstanceName.ToUpperInvariant();
-                bool bFound =  _precompScope.FindDeclaration(InpStanceName, out vrbl, out sig, out scope);
+                bool bFound =  _precompScope.FindDeclaration(_stUserInstanceName.ToUpperInvariant(), out vrbl, out sig, out scope);
                 // The instance must resolve to a user-defined type. Otherwise an exception is
                 // thrown instead of returning an error.
                 if (vrbl != null && vrbl.Type != null && vrbl.Type is IUserdefType)
@@ -480,17 +479,17 @@ namespace BravoVex.MTP_Export
                 {
                     throw new InvalidDataException(string.Format(Properties.Resources.ErrorInstanceNotFound, _stUserInstanceName));
                 }
-                // now we have the SimpleServiceControl and the ServicePOU as strings filled
+                // now we have the application name and the ServicePOU as strings filled
 
 
                 // this is new way of doing it
                 int projectHandle = ObjectHelper.GetActiveProjectHandle();
-                bool bIsArray = false;
+                bool hasFound = false;
                 List<ObjectHelper.POU_VariableDeclaration_S> varDecls = ObjectHelper.GetAllVariableDeclarations(projectHandle);
-                List < ObjectHelper.POU_VariableDeclaration_S> thisServiceVarDecl = ObjectHelper.GetVariableDeclarationsFromPath(_stUserInstanceName, varDecls, true, ref bIsArray);
-                // An empty result or bIsArray false both count as not found. bIsArray is reused as
+                List < ObjectHelper.POU_VariableDeclaration_S> thisServiceVarDecl = ObjectHelper.GetVariableDeclarationsFromPath(_stUserInstanceName, varDecls, true, ref hasFound);
+                // An empty result or hasFound false both count as not found. hasFound is reused as
                 // an out flag by every later path lookup in this method.
-                if (thisServiceVarDecl.Count() == 0 || !bIsArray)
+                if (thisServiceVarDecl.Count() == 0 || !hasFound)
                 {
                     throw new InvalidDataException(string.Format(Properties.Resources.ErrorInstanceNotFound, _stUserInstanceName));
                 }
@@ -651,7 +650,7 @@ namespace BravoVex.MTP_Export
                     dInstanceInfo["ProcedureID"] = pd.m_ProcedureID.ToString();
                     dInstanceInfo.Add("UserInstance", userInstance + "." + pd.m_Name);
 
-                    ProcedureObject po = new ProcedureObject(pd.m_TagName, dInstanceInfo, new string[] { SimpleServiceControl, ServicePOU, tagName, pd.m_TagName });
+                    ProcedureObject po = new ProcedureObject(pd.m_TagName, dInstanceInfo, new string[] { applicationName, ServicePOU, tagName, pd.m_TagName });
                     retErrorList.AddRange(po.Check());
 
                     this._procedure.Add(po);
@@ -693,12 +692,12 @@ namespace BravoVex.MTP_Export
                     // The name is first resolved relative to the service POU, then as a global
                     // path.
                     string fqn = ServicePOU + "." + sValue;
-                    List<ObjectHelper.POU_VariableDeclaration_S> varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref bIsArray);
-                    if (varDecl.Count() == 0 || !bIsArray)
+                    List<ObjectHelper.POU_VariableDeclaration_S> varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref hasFound);
+                    if (varDecl.Count() == 0 || !hasFound)
                     {
                         fqn = sValue;
-                        varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref bIsArray);
-                        if (varDecl.Count() == 0 || !bIsArray)
+                        varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref hasFound);
+                        if (varDecl.Count() == 0 || !hasFound)
                         {
                             retErrorList.Add("Could not find: " + lMTPEquipmentsFromFB_item.m_Name + " element: " + sValue + " for service: " + userInstance);
                             continue;
@@ -714,7 +713,7 @@ namespace BravoVex.MTP_Export
                     {
                         retErrorList.Add("Warning: element " + fqn + " is not in visualization");                                                  
                         MTPObjectType mtpObjectType = MTPExport.GetMTPObjectTypeFromType(varDeclEF.m_Type);
-                        VisuNozzleDescr[] aXshift = new VisuNozzleDescr[0];
+                        VisuNozzleDescr[] noNozzles = new VisuNozzleDescr[0];
                         LDictionary<string, string> dictAllInterfaceAttrs = ObjectHelper.ConvertList2LDictionary(varDeclEF.m_ltInitializerList, false);
 
                         LDictionary<string, string> dictAllInterfaceArgs = ObjectHelper.ConvertList2LDictionary(varDeclEF.m_ltInitializerList, false);
@@ -762,7 +761,7 @@ namespace BravoVex.MTP_Export
                             continue;
 
                         vmfb = new VisualMTPFunctionBlock(mtpObjectType, targetObjectId, 0, 0, 0, 0, // no position -> Pos 0,0 and 0,0 extent
-                                            fqn, dictAllInterfaceArgs["TagName"], aXshift, dictAllInterfaceAttrs, dictAllInterfaceArgs, metaObject, true);
+                                            fqn, dictAllInterfaceArgs["TagName"], noNozzles, dictAllInterfaceAttrs, dictAllInterfaceArgs, metaObject, true);
                         vmfb._notInHMI = true;    // dont export it in hmi  
                         mtpObjectsNew.Add(targetObjectId, vmfb);
                         if (!string.IsNullOrEmpty(vmfb.UserInstanceName))
@@ -798,7 +797,7 @@ namespace BravoVex.MTP_Export
 
                                 newparms["ProcedureID"] = i.ToString();
                                 ParameterObject newParam = new ParameterObject(lMTPEquipmentsFromFB_item.m_Type, vmfb._stTagName, true, true, false, newparms,
-                                    new string[] { SimpleServiceControl, ServicePOU, tagName, vmfb._stTagName });
+                                    new string[] { applicationName, ServicePOU, tagName, vmfb._stTagName });
 
 
                                 Guid refIDBeckhoff = PrecompileScopeWrapper.GetRefID(vmfb.UserInstanceName.ToUpperInvariant());
@@ -841,12 +840,12 @@ namespace BravoVex.MTP_Export
 
 
                     string fqn = ServicePOU + "." + sValue;
-                    List<ObjectHelper.POU_VariableDeclaration_S> varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref bIsArray);
-                    if (varDecl.Count() == 0 || !bIsArray)
+                    List<ObjectHelper.POU_VariableDeclaration_S> varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref hasFound);
+                    if (varDecl.Count() == 0 || !hasFound)
                     {
                         fqn = sValue;
-                        varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref bIsArray);
-                        if (varDecl.Count() == 0 || !bIsArray)
+                        varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref hasFound);
+                        if (varDecl.Count() == 0 || !hasFound)
                         {
                             retErrorList.Add("Could not find: " + lMTPProcessValues_InsFromFB_item.m_Name + " element: " + sValue + " for service: " + userInstance);
                             continue;
@@ -862,7 +861,7 @@ namespace BravoVex.MTP_Export
                     if (!dInstanceName2MTPObject.ContainsKey(fqn))
                     {
                         MTPObjectType mtpObjectType = MTPExport.GetMTPObjectTypeFromType(varDeclEF.m_Type);
-                        VisuNozzleDescr[] aXshift = new VisuNozzleDescr[0];
+                        VisuNozzleDescr[] noNozzles = new VisuNozzleDescr[0];
                         List<Tuple<string, string>> lInitElements = ObjectHelper.GetPOU_VariableDeclaration_InitLists(varDeclEF);
                         LDictionary<string, string> dictAllInterfaceAttrs = ObjectHelper.ConvertList2LDictionary(lInitElements, false);
                         
@@ -903,7 +902,7 @@ namespace BravoVex.MTP_Export
                             continue;
 
                         vmfb = new VisualMTPFunctionBlock(mtpObjectType, targetObjectId, 0, 0, 0, 0, // no position -> Pos 0,0 and 0,0 extent
-                                            fqn, fqn, aXshift, dictAllInterfaceAttrs, dictAllInterfaceArgs, metaObject, true);
+                                            fqn, fqn, noNozzles, dictAllInterfaceAttrs, dictAllInterfaceArgs, metaObject, true);
                         vmfb._notInHMI = true;    // dont export it in hmi  
                         mtpObjectsNew.Add(targetObjectId, vmfb);
                         if (!string.IsNullOrEmpty(vmfb.UserInstanceName))
@@ -939,7 +938,7 @@ namespace BravoVex.MTP_Export
                                 
                                 newparms["ProcedureID"] = i.ToString();
                                 ParameterObject newParam = new ParameterObject(lMTPProcessValues_InsFromFB_item.m_Type, lMTPProcessValues_InsFromFB_item.m_Name, true, false, false, newparms,
-                                    new string[] { SimpleServiceControl, ServicePOU, tagName, lMTPProcessValues_InsFromFB_item.m_Name });
+                                    new string[] { applicationName, ServicePOU, tagName, lMTPProcessValues_InsFromFB_item.m_Name });
 
                                 Guid refIDBeckhoff = PrecompileScopeWrapper.GetRefID(vmfb.UserInstanceName.ToUpperInvariant());
                                 newParam.SetGuid(refIDBeckhoff);
@@ -979,12 +978,12 @@ namespace BravoVex.MTP_Export
 
 
                     string fqn = ServicePOU + "." + sValue;
-                    List<ObjectHelper.POU_VariableDeclaration_S> varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref bIsArray);
-                    if (varDecl.Count() == 0 || !bIsArray)
+                    List<ObjectHelper.POU_VariableDeclaration_S> varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref hasFound);
+                    if (varDecl.Count() == 0 || !hasFound)
                     {
                         fqn = sValue;
-                        varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref bIsArray);
-                        if (varDecl.Count() == 0 || !bIsArray)
+                        varDecl = ObjectHelper.GetVariableDeclarationsFromPath(fqn, varDecls, true, ref hasFound);
+                        if (varDecl.Count() == 0 || !hasFound)
                         {
                             retErrorList.Add("Could not find: " + lMTPProcessValues_OutsFromFB_item.m_Name + " element: " + sValue + " for service: " + userInstance);
                             continue;
@@ -998,7 +997,7 @@ namespace BravoVex.MTP_Export
                     if (!dInstanceName2MTPObject.ContainsKey(fqn))
                     {
                         MTPObjectType mtpObjectType = MTPExport.GetMTPObjectTypeFromType(varDeclEF.m_Type);
-                        VisuNozzleDescr[] aXshift = new VisuNozzleDescr[0];
+                        VisuNozzleDescr[] noNozzles = new VisuNozzleDescr[0];
                         List<Tuple<string, string>> lInitElements = ObjectHelper.GetPOU_VariableDeclaration_InitLists(varDeclEF);
                         LDictionary<string, string> dictAllInterfaceAttrs = ObjectHelper.ConvertList2LDictionary(lInitElements, false);
 
@@ -1039,7 +1038,7 @@ namespace BravoVex.MTP_Export
                             continue;
 
                         vmfb = new VisualMTPFunctionBlock(mtpObjectType, targetObjectId, 0, 0, 0, 0, // no position -> Pos 0,0 and 0,0 extent
-                                            fqn, fqn, aXshift, dictAllInterfaceAttrs, dictAllInterfaceArgs, metaObject, true);
+                                            fqn, fqn, noNozzles, dictAllInterfaceAttrs, dictAllInterfaceArgs, metaObject, true);
                         vmfb._notInHMI = true;    // dont export it in hmi  
                         mtpObjectsNew.Add(targetObjectId, vmfb);
                         if (!string.IsNullOrEmpty(vmfb.UserInstanceName))
@@ -1074,7 +1073,7 @@ namespace BravoVex.MTP_Export
                                 newparms["ProcedureID"] = i.ToString();
 
                                 ParameterObject newParam = new ParameterObject(lMTPProcessValues_OutsFromFB_item.m_Type, lMTPProcessValues_OutsFromFB_item.m_Name, true, false, true, newparms,
-                                    new string[] { SimpleServiceControl, ServicePOU, tagName, lMTPProcessValues_OutsFromFB_item.m_Name });
+                                    new string[] { applicationName, ServicePOU, tagName, lMTPProcessValues_OutsFromFB_item.m_Name });
                                 Guid refIDBeckhoff = PrecompileScopeWrapper.GetRefID(vmfb.UserInstanceName.ToUpperInvariant());
                                 newParam.SetGuid(refIDBeckhoff);
                                 // add more Infos
@@ -1108,7 +1107,7 @@ namespace BravoVex.MTP_Export
 
                     retErrorList.AddRange(ObjectHelper.Process_VariableValues(ref dictAllInterfaceArgs));
                     ParameterObject newParam = new ParameterObject(lMTPConfigParametersFromFB_item.m_Type, lMTPConfigParametersFromFB_item.m_TagName, false, false, false, dictAllInterfaceArgs,
-                     new string[] { SimpleServiceControl, ServicePOU, tagName, lMTPConfigParametersFromFB_item.m_TagName });
+                     new string[] { applicationName, ServicePOU, tagName, lMTPConfigParametersFromFB_item.m_TagName });
                     // add more Infos
                     retErrorList.AddRange(newParam.Check());
 
@@ -1148,7 +1147,7 @@ namespace BravoVex.MTP_Export
 
 
                                 ParameterObject newParam = new ParameterObject(lMTPProcedureParametersFromFB_item.m_Type, lMTPProcedureParametersFromFB_item.m_TagName, bFirstDone, false, false, dictInstanceInfo,
-                                 new string[] { SimpleServiceControl, ServicePOU, tagName, lMTPProcedureParametersFromFB_item.m_TagName });
+                                 new string[] { applicationName, ServicePOU, tagName, lMTPProcedureParametersFromFB_item.m_TagName });
                                 // add more Infos
                                 retErrorList.AddRange(newParam.Check());
                                 dictProcedures[i].SetParameter(newParam);
@@ -1190,7 +1189,7 @@ namespace BravoVex.MTP_Export
 
 
                                 ParameterObject newParam = new ParameterObject(lMTPReportValuesFromFB_item.m_Type, lMTPReportValuesFromFB_item.m_TagName, bFirstDone, false, false, dictInstanceInfo,
-                                 new string[] { SimpleServiceControl, ServicePOU, tagName, lMTPReportValuesFromFB_item.m_TagName });
+                                 new string[] { applicationName, ServicePOU, tagName, lMTPReportValuesFromFB_item.m_TagName });
                                 // add more Infos
                                 retErrorList.AddRange(newParam.Check());
                                 dictProcedures[i].SetParameter(newParam);
