@@ -199,30 +199,30 @@ namespace BravoVex.UserInterface
 
             foreach (DataGridViewRow row in m_DataGridView_ConfigParameters.Rows)
             {
-                MTPConfigParameter_S MTPProcedureParameter              = new MTPConfigParameter_S();
+                MTPConfigParameter_S MTPConfigParameter              = new MTPConfigParameter_S();
 
                 if ( row.Cells.Count > 0 && row.Cells[0] != null && row.Cells[0].Value != null )
-                    MTPProcedureParameter.m_Index = ObjectHelper.ConvertString2Int( row.Cells[0].Value.ToString() );
+                    MTPConfigParameter.m_Index = ObjectHelper.ConvertString2Int( row.Cells[0].Value.ToString() );
                 
                 if ( row.Cells.Count > 2 && row.Cells[2] != null && row.Cells[2].Value != null )
-                    MTPProcedureParameter.m_Name = row.Cells[2].Value.ToString();
+                    MTPConfigParameter.m_Name = row.Cells[2].Value.ToString();
 
                 if ( row.Cells.Count > 3 && row.Cells[3] != null && row.Cells[3].Value != null )
-                    MTPProcedureParameter.m_Type = row.Cells[3].Value.ToString();
+                    MTPConfigParameter.m_Type = row.Cells[3].Value.ToString();
 
                 if ( row.Cells.Count > 4 && row.Cells[4] != null && row.Cells[4].Value != null )
-                    MTPProcedureParameter.m_TagName = row.Cells[4].Value.ToString();
+                    MTPConfigParameter.m_TagName = row.Cells[4].Value.ToString();
 
                 if ( row.Cells.Count > 5 && row.Cells[5] != null && row.Cells[5].Value != null )
-                    MTPProcedureParameter.m_TagDescription = row.Cells[5].Value.ToString();
+                    MTPConfigParameter.m_TagDescription = row.Cells[5].Value.ToString();
                 
                 // Initialization data is not in the grid. It sits in a parallel list read by
                 // row.Index, so that list must hold one entry for every row, in grid order.
                 // Adding, removing or sorting rows without updating
                 // m_llConfigParameter_Initialization breaks this lookup.
-                MTPProcedureParameter.m_Initialization                  = new LDictionary<string, string>( m_llConfigParameter_Initialization[row.Index], StringComparer.InvariantCultureIgnoreCase );
+                MTPConfigParameter.m_Initialization                  = new LDictionary<string, string>( m_llConfigParameter_Initialization[row.Index], StringComparer.InvariantCultureIgnoreCase );
 
-                lMTPConfigParameters.Add( MTPProcedureParameter );
+                lMTPConfigParameters.Add( MTPConfigParameter );
             }
 
             return lMTPConfigParameters;
@@ -245,8 +245,8 @@ namespace BravoVex.UserInterface
                 // Config parameters have no procedure ID column and their type is written as
                 // given, without the allowed-type filtering the other setters apply. Column order
                 // is 0 index, 1 flag, 2 name, 3 type, 4 tag name, 5 tag description.
-                string[] aProcedureParameterEntry = { MTPConfigParameter.m_Index.ToString(), "false", MTPConfigParameter.m_Name, MTPConfigParameter.m_Type, MTPConfigParameter.m_TagName, MTPConfigParameter.m_TagDescription };
-                m_DataGridView_ConfigParameters.Rows.Add(FilledRow(m_DataGridView_ConfigParameters, aProcedureParameterEntry));
+                string[] aConfigParameterEntry = { MTPConfigParameter.m_Index.ToString(), "false", MTPConfigParameter.m_Name, MTPConfigParameter.m_Type, MTPConfigParameter.m_TagName, MTPConfigParameter.m_TagDescription };
+                m_DataGridView_ConfigParameters.Rows.Add(FilledRow(m_DataGridView_ConfigParameters, aConfigParameterEntry));
 
                 var val = m_DataGridView_ConfigParameters.Rows[m_DataGridView_ConfigParameters.Rows.Count - 1].Cells[3] as DataGridViewComboBoxCell;
                 if ( val != null )
