@@ -241,21 +241,21 @@ namespace BravoVex.UserInterface
             string[] temp;
             if (m_DataGridView_Procedures.Rows.Count > 0)
             {
-                // A new parameter starts assigned to every procedure. Struct names from column 5
-                // of the procedure grid are joined with ';', so P_Fill and P_Drain give
-                // "P_Fill;P_Drain". With no procedures the list stays empty.
+                // A new parameter starts assigned to every procedure. IDs from column 5
+                // of the procedure grid are joined with ';', so 1 and 2 give
+                // "1;2". With no procedures the list stays empty.
                 for(int i_Proc = 0; i_Proc < m_DataGridView_Procedures.Rows.Count; i_Proc++)
                 {
-                    string t_StrucName = m_DataGridView_Procedures.Rows[i_Proc].Cells[5].Value.ToString();
+                    string t_ProcedureID = m_DataGridView_Procedures.Rows[i_Proc].Cells[5].Value.ToString();
                     if(t_AssociatedProcedures != "")
                     {
                         t_AssociatedProcedures += ";";
                     }
-                    t_AssociatedProcedures += t_StrucName;
+                    t_AssociatedProcedures += t_ProcedureID;
                 }
             }
             // Column 0 starts at "-1", column 1 is the tick flag as text, 2 the name, 3 the type,
-            // 4 the default value, 5 the comment and 6 the ';'-joined procedure struct names.
+            // 4 the default value, 5 the comment and 6 the ';'-joined procedure IDs.
             temp = new String[] { "-1", "false", "", "", "", "", t_AssociatedProcedures };
             m_DataGridView_ProcedureParameters.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters, temp));
 
@@ -376,23 +376,23 @@ namespace BravoVex.UserInterface
                 return;
             }
             // An empty assignment splits into one empty string. That matches no procedure unless a
-            // struct name is itself empty.
+            // procedure ID is itself empty.
             string[] aProcedures = m_DataGridView_ProcedureParameters.Rows[index].Cells[6].Value.ToString().Split(new char[] { ';' });
 
             for (int i_Row = 0; i_Row < m_DataGridView_Procedures.Rows.Count; i_Row++)
             {
-                string t_StructName = m_DataGridView_Procedures.Rows[i_Row].Cells[5].Value.ToString();
-                // Shows "Name (StructName)", for example "Fill (P_Fill)". The bare struct name
+                string t_ProcedureID = m_DataGridView_Procedures.Rows[i_Row].Cells[5].Value.ToString();
+                // Shows "Name (ID)", for example "Fill (1)". The bare ID
                 // goes into column 2 for writing the selection back.
-                string t_ShowString = string.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i_Row].Cells[2].Value, t_StructName);
+                string t_ShowString = string.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i_Row].Cells[2].Value, t_ProcedureID);
                 string t_isUse = "false";
 
-                if (aProcedures.Contains(t_StructName))
+                if (aProcedures.Contains(t_ProcedureID))
                 {
                     t_isUse = "true";
                 }
 
-                m_DataGridView_ProcedureParameters_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters_Procedures, new String[] { t_isUse, t_ShowString, t_StructName }));
+                m_DataGridView_ProcedureParameters_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcedureParameters_Procedures, new String[] { t_isUse, t_ShowString, t_ProcedureID }));
             }
 
             string t_Name = m_DataGridView_ProcedureParameters.Rows[index].Cells[2].Value.ToString();
@@ -714,25 +714,25 @@ namespace BravoVex.UserInterface
             }
 
             // Rebuilds the assignment from the ticked checklist rows in procedure-grid order,
-            // joined with ';'. Ticking P_Fill and P_Drain gives "P_Fill;P_Drain".
-            string t_StructNames = "";
+            // joined with ';'. Ticking 1 and 2 gives "1;2".
+            string t_ProcedureIDs = "";
             for (int i_Row = 0; i_Row < m_DataGridView_ProcedureParameters_Procedures.Rows.Count; i_Row++)
             {
-                string t_StructName = m_DataGridView_ProcedureParameters_Procedures.Rows[i_Row].Cells[2].Value.ToString();
+                string t_ProcedureID = m_DataGridView_ProcedureParameters_Procedures.Rows[i_Row].Cells[2].Value.ToString();
                 if (m_DataGridView_ProcedureParameters_Procedures.Rows[i_Row].Cells[0].Value.ToString().ToLower() == "true")
                 {
-                    if(t_StructNames != "")
+                    if(t_ProcedureIDs != "")
                     {
-                        t_StructNames += ";";
+                        t_ProcedureIDs += ";";
                     }
-                    t_StructNames += t_StructName;
+                    t_ProcedureIDs += t_ProcedureID;
                 }
             }
 
             DataGridViewCell cell = m_DataGridView_ProcedureParameters.Rows[index].Cells[6];
 
             // With no procedure ticked, the cell carries ErrorMTPServiceNoProdecureAssigned.
-            if (t_StructNames == "")
+            if (t_ProcedureIDs == "")
             {
                 cell.ErrorText = Properties.Resources.ErrorMTPServiceNoProdecureAssigned;
             }
@@ -742,7 +742,7 @@ namespace BravoVex.UserInterface
             }
             // Setting Value raises the parameter grid's CellValueChanged, which refreshes the tab
             // title and rebuilds this checklist from the new string.
-            cell.Value = t_StructNames;
+            cell.Value = t_ProcedureIDs;
         }
 
         /// <summary>
@@ -773,12 +773,12 @@ namespace BravoVex.UserInterface
             {
                 for (int i_Proc = 0; i_Proc < m_DataGridView_Procedures.Rows.Count; i_Proc++)
                 {
-                    string t_StrucName = m_DataGridView_Procedures.Rows[i_Proc].Cells[5].Value.ToString();
+                    string t_ProcedureID = m_DataGridView_Procedures.Rows[i_Proc].Cells[5].Value.ToString();
                     if (t_AssociatedProcedures != "")
                     {
                         t_AssociatedProcedures += ";";
                     }
-                    t_AssociatedProcedures += t_StrucName;
+                    t_AssociatedProcedures += t_ProcedureID;
                 }
             }
             temp = new String[] { "-1", "false", "", "", "", "", t_AssociatedProcedures };
@@ -894,16 +894,16 @@ namespace BravoVex.UserInterface
 
             for (int i_Row = 0; i_Row < m_DataGridView_Procedures.Rows.Count; i_Row++)
             {
-                string t_StructName = m_DataGridView_Procedures.Rows[i_Row].Cells[5].Value.ToString();
-                string t_ShowString = string.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i_Row].Cells[2].Value, t_StructName);
+                string t_ProcedureID = m_DataGridView_Procedures.Rows[i_Row].Cells[5].Value.ToString();
+                string t_ShowString = string.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i_Row].Cells[2].Value, t_ProcedureID);
                 string t_isUse = "false";
 
-                if (aProcedures.Contains(t_StructName))
+                if (aProcedures.Contains(t_ProcedureID))
                 {
                     t_isUse = "true";
                 }
 
-                m_DataGridView_ReportValues_Procedures.Rows.Add(FilledRow(m_DataGridView_ReportValues_Procedures, new String[] { t_isUse, t_ShowString, t_StructName }));
+                m_DataGridView_ReportValues_Procedures.Rows.Add(FilledRow(m_DataGridView_ReportValues_Procedures, new String[] { t_isUse, t_ShowString, t_ProcedureID }));
             }
 
             string t_Name = m_DataGridView_ReportValues.Rows[index].Cells[2].Value.ToString();

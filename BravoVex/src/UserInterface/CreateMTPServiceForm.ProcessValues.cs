@@ -75,26 +75,26 @@ namespace BravoVex.UserInterface
 
         private void m_Button_ProcessValues_In_Add_Click(object sender, EventArgs e)
         {
-            // Joins the name column (5) of every procedure with ';'. For procedures P1 and P2 this
-            // gives "P1;P2". With no procedures it stays "".
-            String sProceduresString = "";
+            // Joins the ID column (5) of every procedure with ';'. For procedures 1 and 2 this
+            // gives "1;2". With no procedures it stays "".
+            String sProcedureIDs = "";
             if (m_DataGridView_Procedures.Rows.Count > 0)
             {
                 for (int i = 0; i < m_DataGridView_Procedures.Rows.Count; i++)
                 {
-                    String sProcedureName = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
-                    if (sProceduresString != "")
+                    String sProcedureID = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
+                    if (sProcedureIDs != "")
                     {
-                        sProceduresString += ";";
+                        sProcedureIDs += ";";
                     }
-                    sProceduresString += sProcedureName;
+                    sProcedureIDs += sProcedureID;
                 }
             }
 
             // Column layout: 0 holds "-1", 1 is the selection flag as "true"/"false", 2 is the
-            // name, 3 is the type combo box, and 4 is the ';'-joined procedure names. A new value
+            // name, 3 is the type combo box, and 4 is the ';'-joined procedure IDs. A new value
             // starts linked to every procedure.
-            m_DataGridView_ProcessValues_In.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In, "-1", "false", "", "", sProceduresString));
+            m_DataGridView_ProcessValues_In.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In, "-1", "false", "", "", sProcedureIDs));
             DataGridViewCell td = m_DataGridView_ProcessValues_In.Rows[m_DataGridView_ProcessValues_In.Rows.Count - 1].Cells[3];
 
             DataGridViewComboBoxCell cb = (DataGridViewComboBoxCell)td;
@@ -208,21 +208,21 @@ namespace BravoVex.UserInterface
 
                 // Membership is an exact, case-sensitive match against the ';'-split list. An
                 // empty cell splits to [""], so no procedure is ticked.
-                string[] aProcNames = m_DataGridView_ProcessValues_In.Rows[iSelect].Cells[4].Value.ToString().Split(new char[] { ';' });
+                string[] aProcIDs = m_DataGridView_ProcessValues_In.Rows[iSelect].Cells[4].Value.ToString().Split(new char[] { ';' });
 
                 for (int i = 0; i < m_DataGridView_Procedures.Rows.Count; i++)
                 {
-                    String sProcedureName = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
-                    string sProcedureFriendlyName = String.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i].Cells[2].Value, sProcedureName);
+                    String sProcedureID = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
+                    string sProcedureFriendlyName = String.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i].Cells[2].Value, sProcedureID);
                     String sIsSelected = "false";
-                    if (aProcNames.Contains(sProcedureName))
+                    if (aProcIDs.Contains(sProcedureID))
                     {
                         sIsSelected = "true";
                     }
 
-                    // Column 2 keeps the raw procedure name; the handler that writes the selection
-                    // back reads it from there. Column 1 is display text only, e.g. "Fill (P1)".
-                    m_DataGridView_ProcessValues_In_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In_Procedures, sIsSelected, sProcedureFriendlyName , sProcedureName));
+                    // Column 2 keeps the raw procedure ID; the handler that writes the selection
+                    // back reads it from there. Column 1 is display text only, e.g. "Fill (1)".
+                    m_DataGridView_ProcessValues_In_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcessValues_In_Procedures, sIsSelected, sProcedureFriendlyName , sProcedureID));
                 }
 
                 String sMPVName = m_DataGridView_ProcessValues_In.Rows[iSelect].Cells[2].Value.ToString();
@@ -394,8 +394,8 @@ namespace BravoVex.UserInterface
         }
 
         /// <summary>
-        /// Writes the ticked procedure names back into column 4 of the ticked process value row.
-        /// Ticking P1 and P3 gives "P1;P3", and ticking none gives "".
+        /// Writes the ticked procedure IDs back into column 4 of the ticked process value row.
+        /// Ticking 1 and 3 gives "1;3", and ticking none gives "".
         /// </summary>
         private void m_DataGridView_ProcessValues_In_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
@@ -427,21 +427,21 @@ namespace BravoVex.UserInterface
                 return;
             }
 
-            string sPrName = "";
+            string sPrIDs = "";
             for (int j = 0; j < m_DataGridView_ProcessValues_In_Procedures.Rows.Count; j++)
             {
-                string sProcedureName = m_DataGridView_ProcessValues_In_Procedures.Rows[j].Cells[2].Value.ToString();
+                string sProcedureID = m_DataGridView_ProcessValues_In_Procedures.Rows[j].Cells[2].Value.ToString();
                 if (m_DataGridView_ProcessValues_In_Procedures.Rows[j].Cells[0].Value.ToString().ToLower() == "true")
                 {
-                    if (sPrName != "")
+                    if (sPrIDs != "")
                     {
-                        sPrName += ";";
+                        sPrIDs += ";";
                     }
-                    sPrName += sProcedureName;
+                    sPrIDs += sProcedureID;
                 }
             }
 
-            m_DataGridView_ProcessValues_In.Rows[i].Cells[4].Value = sPrName;
+            m_DataGridView_ProcessValues_In.Rows[i].Cells[4].Value = sPrIDs;
         }
 
         /// <summary>
@@ -539,21 +539,21 @@ namespace BravoVex.UserInterface
         /// </summary>
         private void m_Button_ProcessValues_Out_Add_Click(object sender, EventArgs e)
         {
-            String sProceduresString = "";
+            String sProcedureIDs = "";
             if (m_DataGridView_Procedures.Rows.Count > 0)
             {
                 for (int i = 0; i < m_DataGridView_Procedures.Rows.Count; i++)
                 {
-                    String sProcedureName = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
-                    if (sProceduresString != "")
+                    String sProcedureID = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
+                    if (sProcedureIDs != "")
                     {
-                        sProceduresString += ";";
+                        sProcedureIDs += ";";
                     }
-                    sProceduresString += sProcedureName;
+                    sProcedureIDs += sProcedureID;
                 }
             }
 
-            m_DataGridView_ProcessValues_Out.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out, "-1", "false", "", "", sProceduresString));
+            m_DataGridView_ProcessValues_Out.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out, "-1", "false", "", "", sProcedureIDs));
             DataGridViewCell td = m_DataGridView_ProcessValues_Out.Rows[m_DataGridView_ProcessValues_Out.Rows.Count - 1].Cells[3];
 
             DataGridViewComboBoxCell cb = (DataGridViewComboBoxCell)td;
@@ -656,19 +656,19 @@ namespace BravoVex.UserInterface
                     return;
                 }
 
-                string[] aProcNames = m_DataGridView_ProcessValues_Out.Rows[iSelect].Cells[4].Value.ToString().Split(new char[] { ';' });
+                string[] aProcIDs = m_DataGridView_ProcessValues_Out.Rows[iSelect].Cells[4].Value.ToString().Split(new char[] { ';' });
 
                 for (int i = 0; i < m_DataGridView_Procedures.Rows.Count; i++)
                 {
-                    String sProcedureName = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
-                    string sProcedureFriendlyName = String.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i].Cells[2].Value, sProcedureName);
+                    String sProcedureID = m_DataGridView_Procedures.Rows[i].Cells[5].Value.ToString();
+                    string sProcedureFriendlyName = String.Format("{0} ({1})", m_DataGridView_Procedures.Rows[i].Cells[2].Value, sProcedureID);
                     String sIsSelected = "false";
-                    if (aProcNames.Contains(sProcedureName))
+                    if (aProcIDs.Contains(sProcedureID))
                     {
                         sIsSelected = "true";
                     }
 
-                    m_DataGridView_ProcessValues_Out_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out_Procedures, sIsSelected, sProcedureFriendlyName, sProcedureName));
+                    m_DataGridView_ProcessValues_Out_Procedures.Rows.Add(FilledRow(m_DataGridView_ProcessValues_Out_Procedures, sIsSelected, sProcedureFriendlyName, sProcedureID));
                 }
 
                 String sMPVName = m_DataGridView_ProcessValues_Out.Rows[iSelect].Cells[2].Value.ToString();
@@ -902,7 +902,7 @@ namespace BravoVex.UserInterface
         }
 
         /// <summary>
-        /// Writes the ticked procedure names, ';'-joined, into column 4 of the ticked output row.
+        /// Writes the ticked procedure IDs, ';'-joined, into column 4 of the ticked output row.
         /// </summary>
         private void m_DataGridView_ProcessValues_Out_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
@@ -934,21 +934,21 @@ namespace BravoVex.UserInterface
                 return;
             }
 
-            string sPrName = "";
+            string sPrIDs = "";
             for (int j = 0; j < m_DataGridView_ProcessValues_Out_Procedures.Rows.Count; j++)
             {
-                string sProcedureName = m_DataGridView_ProcessValues_Out_Procedures.Rows[j].Cells[2].Value.ToString();
+                string sProcedureID = m_DataGridView_ProcessValues_Out_Procedures.Rows[j].Cells[2].Value.ToString();
                 if (m_DataGridView_ProcessValues_Out_Procedures.Rows[j].Cells[0].Value.ToString().ToLower() == "true")
                 {
-                    if (sPrName != "")
+                    if (sPrIDs != "")
                     {
-                        sPrName += ";";
+                        sPrIDs += ";";
                     }
-                    sPrName += sProcedureName;
+                    sPrIDs += sProcedureID;
                 }
             }
 
-            m_DataGridView_ProcessValues_Out.Rows[i].Cells[4].Value = sPrName;
+            m_DataGridView_ProcessValues_Out.Rows[i].Cells[4].Value = sPrIDs;
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace BravoVex.UserInterface
         /// Runs on every committed edit of the report value grid, so its state is rebuilt from the
         /// whole grid each time. Column 1 holds "true" or "false" to mark the selected row, column
         /// 3 the type, column 4 cells whose error text is set outside this handler, and column 6
-        /// the joined procedure names.
+        /// the joined procedure IDs.
         /// </summary>
         private void m_DataGridView_ReportValues_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
@@ -337,7 +337,7 @@ namespace BravoVex.UserInterface
 
         /// <summary>
         /// Writes the checked procedures of the procedures grid into column 6 of the ticked report
-        /// value row, joined by ";". For example, checked "Fill" and "Drain" give "Fill;Drain".
+        /// value row, joined by ";". For example, checked 1 and 2 give "1;2".
         /// </summary>
         private void m_DataGridView_ReportValues_Procedures_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
@@ -354,23 +354,23 @@ namespace BravoVex.UserInterface
             // With no procedure rows the handler returns, and column 6 keeps its old value.
             if (this.m_DataGridView_ReportValues_Procedures.Rows.Count == 0) { return; }
 
-            string procedureNames = "";
+            string procedureIDs = "";
             for (int i = 0; i < this.m_DataGridView_ReportValues_Procedures.Rows.Count; i++)
             {
-                string pName = this.m_DataGridView_ReportValues_Procedures.Rows[i].Cells[2].Value.ToString();
+                string procedureID = this.m_DataGridView_ReportValues_Procedures.Rows[i].Cells[2].Value.ToString();
 
                 // Column 0 is the check box and column 2 the procedure name.
                 if (this.m_DataGridView_ReportValues_Procedures.Rows[i].Cells[0].Value.ToString().ToLower() == "true")
                 {
-                    if (procedureNames != "") { procedureNames += ";"; }
-                    procedureNames += pName;
+                    if (procedureIDs != "") { procedureIDs += ";"; }
+                    procedureIDs += procedureID;
                 }
             }
 
             DataGridViewCell cell = this.m_DataGridView_ReportValues.Rows[current_row_idx].Cells[6];
             // A report value with no procedure checked gets an error text, but the empty string is
             // still stored.
-            if (procedureNames == "")
+            if (procedureIDs == "")
             {
                 cell.ErrorText = BravoVex.Properties.Resources.ErrorMTPServiceNoProdecureAssigned;
             }
@@ -379,7 +379,7 @@ namespace BravoVex.UserInterface
                 cell.ErrorText = "";
             }
 
-            cell.Value = procedureNames;
+            cell.Value = procedureIDs;
         }
 
         private void m_DataGridView_ReportValues_Procedures_CurrentCellDirtyStateChanged(object sender, EventArgs e)
