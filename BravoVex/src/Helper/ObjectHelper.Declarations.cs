@@ -117,13 +117,12 @@ namespace BravoVex.Helper
 
             try
             {
-                int intParent = projectHandle;
                 IObjectManager iObjectManager = SystemInstances.ObjectMgr;
                 Guid folderGUID = new Guid();
                 Guid physFolderGUID = new Guid("{E5B60C93-5445-4e40-ADA9-CD9C005549B4}"); //Physical folder
                 // GetUniqueName returns the name unchanged when it is free and a different one
                 // when it is taken. That difference is how a clash is detected.
-                string existingName = iObjectManager.GetUniqueName(intParent, parentGuid, physFolderGUID, name, out folderGUID);
+                string existingName = iObjectManager.GetUniqueName(projectHandle, parentGuid, physFolderGUID, name, out folderGUID);
                 if (name != existingName)
                 {
                     if (fixName)
@@ -139,7 +138,7 @@ namespace BravoVex.Helper
                 // The name check above uses the physical folder type, but the node created below
                 // is built from this IEC folder component.
                 Guid GUID_FolderObject = new Guid("{738BEA1E-99BB-4f04-90BB-A7A567E74E3A}"); //IEC folder
-                IPSNode folderNode = ObjectHelper.GetPSNode(intParent, parentGuid);
+                IPSNode folderNode = ObjectHelper.GetPSNode(projectHandle, parentGuid);
                 if (folderNode == null)
                 {
                     return Guid.Empty;

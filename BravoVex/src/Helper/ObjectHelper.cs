@@ -745,35 +745,35 @@ namespace BravoVex.Helper
 
             // replace old name & extends with the new name & extends
             string textBefore = text.Substring(0, FBpos);
-            string newTextFoo = "FUNCTION_BLOCK ";
+            string newHeaderLine = "FUNCTION_BLOCK ";
             // Starting at EOLpos keeps the line break and everything below it. If the header is
             // the only line, this is empty.
             string textAfter = text.Substring(EOLpos); // should start with '\n' (or may be a '\r\n' in future?!)
 
             // An empty name gives the header "FUNCTION_BLOCK " with no name.
             if (!String.IsNullOrEmpty(name))
-                newTextFoo += name;
+                newHeaderLine += name;
 
             if (!String.IsNullOrEmpty(extends))
             {
-                newTextFoo += " EXTENDS ";
-                newTextFoo += extends;
+                newHeaderLine += " EXTENDS ";
+                newHeaderLine += extends;
             }
 
             if (lImplements.Count > 0)
             {
-                newTextFoo += " IMPLEMENTS ";
+                newHeaderLine += " IMPLEMENTS ";
                 // Interfaces are joined as "I1, I2" in list order. The order counts for the
                 // SequenceEqual check above.
                 for (int i = 0; i < lImplements.Count; i++)
                 {
                     if (i > 0)
-                        newTextFoo += ", ";
-                    newTextFoo += lImplements[i];
+                        newHeaderLine += ", ";
+                    newHeaderLine += lImplements[i];
                 }
             }
 
-            string newText = textBefore + newTextFoo + textAfter;
+            string newText = textBefore + newHeaderLine + textAfter;
 
             // The rewrite goes through SetPOU_InterfaceText, so a null result from that lock also
             // silently skips it.

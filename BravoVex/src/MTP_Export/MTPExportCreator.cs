@@ -284,13 +284,13 @@ namespace BravoVex.MTP_Export
             }
 
             // Create OPCUA server profile
-            XElement opcUaBasicPorileInternalElement;
-            opcUaBasicPorileInternalElement = new XElement(MTPGlobals.MTPNamespace + "InternalElement",
+            XElement opcUaBasicProfileInternalElement;
+            opcUaBasicProfileInternalElement = new XElement(MTPGlobals.MTPNamespace + "InternalElement",
                 new XAttribute("Name", "OPCUABasicServerProfile"),
                 new XAttribute("RefBaseSystemUnitPath", "MTPCommunicationSUCLib/ServerProfile/BasicServerProfile/OPCUABasicServerProfile"),
                 new XAttribute("ID", Guid.NewGuid()));
 
-            topLevelInternalElement.Add(opcUaBasicPorileInternalElement);
+            topLevelInternalElement.Add(opcUaBasicProfileInternalElement);
 
             // Symbol configuration
             SymConfigManager.Instance.GetNotExportedSymbols();

@@ -12,7 +12,7 @@ namespace BravoVex.MTP_Export
     /// </summary>
     public class PrecompileScopeWrapper : IPrecompileScope
     {
-        private static LHashSet<string> has_eport = new LHashSet<string>();
+        private static LHashSet<string> exportedNames = new LHashSet<string>();
         private static LDictionary<string, IPrecompileScope> ref_ui = new LDictionary<string, IPrecompileScope>();
         private static LDictionary<string, bool> mrk_ui = new LDictionary<string, bool>();
         private static LDictionary<string, Guid> id_ui = new LDictionary<string, Guid>();
@@ -30,7 +30,7 @@ namespace BravoVex.MTP_Export
             mrk_ui.Clear();
             id_ui.Clear();
             services.Clear();
-            has_eport.Clear();
+            exportedNames.Clear();
         }
 
         /// <summary>
@@ -144,12 +144,12 @@ namespace BravoVex.MTP_Export
         public static void SetExported(string name)
         {
             // Names are lower-cased on both store and lookup, so export checks ignore case.
-            has_eport.Add(name.ToLower());
+            exportedNames.Add(name.ToLower());
         }
 
         public static bool IsExported(string name)
         {
-            return has_eport.Contains(name.ToLower());
+            return exportedNames.Contains(name.ToLower());
         }
 
         public PrecompileScopeWrapper(IPreCompileContext pcc, IPrecompileScope root)

@@ -85,19 +85,19 @@ namespace BravoVex.MTP_Service {
         }
 
         internal static ObjectHelper.POU_VariableDeclaration_S ConvertMTPProcessValues_In(MTPProcessValues_In_S mtpProcessValues_In) {
-            var p_INTERN = new ObjectHelper.POU_VariableDeclaration_S();
+            var pouVariableDeclaration = new ObjectHelper.POU_VariableDeclaration_S();
             if (mtpProcessValues_In != null) {
                 if (!String.IsNullOrEmpty(mtpProcessValues_In.m_Name)) {
-                    p_INTERN.m_Name = mtpProcessValues_In.m_Name;
+                    pouVariableDeclaration.m_Name = mtpProcessValues_In.m_Name;
                 }
                 if (!String.IsNullOrEmpty(mtpProcessValues_In.m_Type)) {
-                    p_INTERN.m_Attribute = "'symbol' := 'none'";
+                    pouVariableDeclaration.m_Attribute = "'symbol' := 'none'";
                     // The type is stored without namespace and REFERENCE TO, so both are added
                     // back here; the attribute is set only together with a type.
-                    p_INTERN.m_Type = "REFERENCE TO Festopatoolkit." + mtpProcessValues_In.m_Type;
+                    pouVariableDeclaration.m_Type = "REFERENCE TO Festopatoolkit." + mtpProcessValues_In.m_Type;
                 }
             }
-            return p_INTERN;
+            return pouVariableDeclaration;
         }
     }
 }

@@ -126,21 +126,21 @@ namespace BravoVex.MTP_Service
 			{
 
 				#region Process Values OUT Settings
-				ObjectHelper.POU_VariableDeclaration_S returnList = new ObjectHelper.POU_VariableDeclaration_S();
-				returnList.m_Name = "_processValuesOut";
-				returnList.m_Attribute = "'symbol' := 'none'";
-				returnList.m_Type = "ARRAY[0..";
+				ObjectHelper.POU_VariableDeclaration_S processValuesOutArray = new ObjectHelper.POU_VariableDeclaration_S();
+				processValuesOutArray.m_Name = "_processValuesOut";
+				processValuesOutArray.m_Attribute = "'symbol' := 'none'";
+				processValuesOutArray.m_Type = "ARRAY[0..";
 				// The upper bound is Count - 1, so 3 outputs give ARRAY[0..2]. An empty list still
 				// gives ARRAY[0..0], because a zero-length array is not declared.
 				if (lMTPProcessValues_Outs_New.Count > 0)
 				{
-					returnList.m_Type += (lMTPProcessValues_Outs_New.Count - 1).ToString();
+					processValuesOutArray.m_Type += (lMTPProcessValues_Outs_New.Count - 1).ToString();
 				}
 				else
 				{
-					returnList.m_Type += "0";
+					processValuesOutArray.m_Type += "0";
 				}
-				returnList.m_Type += "] OF POINTER TO Festopatoolkit.IndicatorElement;";
+				processValuesOutArray.m_Type += "] OF POINTER TO Festopatoolkit.IndicatorElement;";
 
 				// The shared array exists only while the new list has entries. It is added when
 				// the list goes from empty to filled, removed when it goes to empty, and resized
@@ -148,7 +148,7 @@ namespace BravoVex.MTP_Service
 				if (lMTPProcessValues_Outs_Old.Count == 0 && lMTPProcessValues_Outs_New.Count > 0)
 				{
 					// Add Variable
-					ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, returnList, "VAR", (int)ObjectHelper.VarSortType_E.InitlistProcessValueOuts, true);
+					ObjectHelper.AddPOU_VariableDeclaration(ref pouInterface, processValuesOutArray, "VAR", (int)ObjectHelper.VarSortType_E.InitlistProcessValueOuts, true);
 
 					// Add Extra FB Init Code
 					fbInitImplementation += "initProcessValueOutList(ADR(_processValuesOut));\n";
@@ -157,10 +157,10 @@ namespace BravoVex.MTP_Service
 				else if (lMTPProcessValues_Outs_Old.Count > 0 && lMTPProcessValues_Outs_New.Count == 0)
 				{
 					// Delete Variable
-					ObjectHelper.DeletePOU_VariableDeclaration(ref pouInterface, returnList, true);
+					ObjectHelper.DeletePOU_VariableDeclaration(ref pouInterface, processValuesOutArray, true);
 
 					// Delete in Input Variable
-					ObjectHelper.DeletePOU_VariableDeclaration(ref fbInitInterface, returnList, true);
+					ObjectHelper.DeletePOU_VariableDeclaration(ref fbInitInterface, processValuesOutArray, true);
 
 					// Delete Extra FB Init Code
 					ObjectHelper.POU_ImplementationElement_S fbInitCode = new ObjectHelper.POU_ImplementationElement_S();
@@ -172,7 +172,7 @@ namespace BravoVex.MTP_Service
 
 				else if (lMTPProcessValues_Outs_Old.Count != lMTPProcessValues_Outs_New.Count)
 				{
-					ObjectHelper.EditPOU_VariableDeclaration(ref pouInterface, returnList, returnList, true);
+					ObjectHelper.EditPOU_VariableDeclaration(ref pouInterface, processValuesOutArray, processValuesOutArray, true);
 				}
 				#endregion Process Values OUT Settings
 
