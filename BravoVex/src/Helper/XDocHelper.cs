@@ -161,10 +161,8 @@ namespace BravoVex.Helper
             // first SupportedRoleClass element.
             foreach ( var nNode in xelSUCLib.DescendantNodes() )
             {
-                XElement element2 = nNode as XElement;
-                if (element2 != null)
+                if (nNode is XElement element)
                 {
-                    XElement element = element2;
 
                     if (element.Name == MTPGlobals.MTPNamespace + "Attribute" &&
                         element.HasAttributes)

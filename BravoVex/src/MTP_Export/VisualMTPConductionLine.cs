@@ -199,7 +199,7 @@ namespace BravoVex.MTP_Export
                 {
                     for (n = 0; n < extra_nozzles.Count; n++)
                     {
-                        pExtraNozzle = (VisuNozzleDescr)extra_nozzles[n];
+                        pExtraNozzle = extra_nozzles[n];
 
                         if (pExtraNozzle.Type == VisuConnectionType.Measurement) continue;
 
@@ -434,10 +434,10 @@ namespace BravoVex.MTP_Export
                             // pairs are grouped.
                             for (t = 0; t < t_connected_sets.Count && !bFound; t++)
                             {
-                                pSet = (LList<Tuple<AbstractVisualMTPConnectionLine, VisuNozzleDescr>>)t_connected_sets[t];
+                                pSet = t_connected_sets[t];
                                 for (n = 0; n < pSet.Count; n++)
                                 {
-                                    pConn1 = (Tuple<AbstractVisualMTPConnectionLine, VisuNozzleDescr>)pSet[n];
+                                    pConn1 = pSet[n];
                                     if (pConn1.Item1 == connection_list[0].Item1 && pConn1.Item2 == connection_list[0].Item2)
                                     {
                                         // Contains uses Tuple value equality, so the same line and
@@ -478,7 +478,7 @@ namespace BravoVex.MTP_Export
             VisualMTPConductionLine pCndLine2 = null;
             for (i = 0; i < t_connected_sets.Count; i++)
             {
-                pSet = (LList<Tuple<AbstractVisualMTPConnectionLine, VisuNozzleDescr>>)t_connected_sets[i];
+                pSet = t_connected_sets[i];
                 // Sets of only two members are plain end-to-end joins and get no internal link
                 // here.
                 if (pSet.Count >= 3)

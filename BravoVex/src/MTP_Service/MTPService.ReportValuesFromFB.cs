@@ -19,13 +19,13 @@ namespace BravoVex.MTP_Service
             MTPReportValue_S mTPReportValue = new MTPReportValue_S();
             if(pouVariableDeclaration != null)
             {
-                if(!string.IsNullOrEmpty(pouVariableDeclaration.m_Name == null ? (string)null : (string)pouVariableDeclaration.m_Name.Clone()))
+                if(!string.IsNullOrEmpty(pouVariableDeclaration.m_Name))
                 {
                     mTPReportValue.m_Name = pouVariableDeclaration.m_Name;
                 }
 
                 pouVariableDeclaration.m_Namespace = "Zaldavio";
-                if(!string.IsNullOrEmpty(pouVariableDeclaration.m_Type == null ? (string)null : (string)pouVariableDeclaration.m_Type.Clone()))
+                if(!string.IsNullOrEmpty(pouVariableDeclaration.m_Type))
                 {
                     mTPReportValue.m_Type = ObjectHelper.RemoveNamespaceFromType(pouVariableDeclaration.m_Type);
                 }
@@ -63,13 +63,13 @@ namespace BravoVex.MTP_Service
             ObjectHelper.POU_VariableDeclaration_S pouVariableDeclaration = new ObjectHelper.POU_VariableDeclaration_S();
             if(mtpReportValue != null)
             {
-                if(!string.IsNullOrEmpty(mtpReportValue.m_Name == null ? (string)null : (string)mtpReportValue.m_Name.Clone()))
+                if(!string.IsNullOrEmpty(mtpReportValue.m_Name))
                 {
                     pouVariableDeclaration.m_Name = mtpReportValue.m_Name;
                 }
 
                 pouVariableDeclaration.m_Namespace = "Zaldavio";
-                if(!string.IsNullOrEmpty(mtpReportValue.m_Type == null ? (string)null : (string)mtpReportValue.m_Type.Clone()))
+                if(!string.IsNullOrEmpty(mtpReportValue.m_Type))
                 {
                     pouVariableDeclaration.m_Type = mtpReportValue.m_Type;
                 }
