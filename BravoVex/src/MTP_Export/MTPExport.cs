@@ -58,7 +58,7 @@ namespace BravoVex.MTP_Export
             if (MTPGlobals.isPrepared == false || MTPGlobals.ProjectName != stProjectName)
             {
                 MTPGlobals.FileName = stMTPFilePath;
-                MTPGlobals.OpcUa_EP = "opc.tcp://192.168.2.20:4840";
+                MTPGlobals.OpcUa_EP = AmlConstants.VAL_ENDPOINT;
                 MTPGlobals.ProjectName = stProjectName;
                 MTPGlobals.ProjectDescription = "Description of " + stProjectName;
                 MTPGlobals.MTPPackageVersion = "1.0.0";

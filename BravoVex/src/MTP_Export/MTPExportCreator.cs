@@ -273,7 +273,7 @@ namespace BravoVex.MTP_Export
             // Endpoint Element
             AmlHelper.AddStringElement(topLevelInternalElement, "Endpoint", Resources.AMLDescrEndpoint, string.Empty, MTPGlobals.OpcUa_EP);
             // Both default and current value of MaxSessions are 100.
-            AmlHelper.AddUnsignedIntegerElement(topLevelInternalElement, "MaxSessions", Resources.AMLDescrMaxSessions, 100, 100);
+            AmlHelper.AddUnsignedIntegerElement(topLevelInternalElement, "MaxSessions", Resources.AMLDescrMaxSessions, AmlConstants.VAL_MAX_SESSIONS, AmlConstants.VAL_MAX_SESSIONS);
 
             // Create object structure
             foreach (var obj in this._mtpObjects)
@@ -370,8 +370,8 @@ namespace BravoVex.MTP_Export
                     Size dim = ((IVisualObject)dataobj.Visu.Object).Size;
                     // Width and height are written from the visualization size as both default and
                     // current value.
-                    AmlHelper.AddIntegerElement(hmiImagePictureElement, "Width", string.Format(Resources.AMLDescrWidth, "Overview picture"), dim.Width, dim.Width);
-                    AmlHelper.AddIntegerElement(hmiImagePictureElement, "Height", string.Format(Resources.AMLDescrHeight, "Overview picture"), dim.Height, dim.Height);
+                    AmlHelper.AddIntegerElement(hmiImagePictureElement, "Width", string.Format(Resources.AMLDescrWidth, AmlConstants.VAL_OVERVIEW_NAME), dim.Width, dim.Width);
+                    AmlHelper.AddIntegerElement(hmiImagePictureElement, "Height", string.Format(Resources.AMLDescrHeight, AmlConstants.VAL_OVERVIEW_NAME), dim.Height, dim.Height);
 
                     AmlHelper.AddStringElement(hmiImagePictureElement, "HierarchyLevel", Resources.AMLDescrImageHierarchyLevel, string.Empty, dataobj.Name);
 

@@ -559,7 +559,7 @@ namespace BravoVex.UserInterface
                         // This restores the list saved when ServiceControl was last left. If that
                         // never happened, m_lBackup_Procedures is used as it stands.
                         SetlMTPProcedureDatas( m_lBackup_Procedures );
-                        m_TabControl.TabPages[2].Enabled = true;
+                        m_TabControl.TabPages[(int)TabControl_Tabs_E.Procedures].Enabled = true;
                         m_DataGridView_Equipment_Procedures.Enabled = true;
                         m_DataGridView_ProcessValues_In_Procedures.Enabled = true;
                         m_DataGridView_ProcessValues_Out_Procedures.Enabled = true;
@@ -586,7 +586,7 @@ namespace BravoVex.UserInterface
                         // The simple types have exactly one fixed procedure, so tab page 2 and
                         // every per-row procedure grid are locked. The ServiceControl case
                         // re-enables the same set of controls.
-                        m_TabControl.TabPages[2].Enabled = false;
+                        m_TabControl.TabPages[(int)TabControl_Tabs_E.Procedures].Enabled = false;
                         m_DataGridView_Equipment_Procedures.Enabled = false;
                         m_DataGridView_ProcessValues_In_Procedures.Enabled = false;
                         m_DataGridView_ProcessValues_Out_Procedures.Enabled = false;
@@ -607,7 +607,7 @@ namespace BravoVex.UserInterface
                         var sProcedureList1 = new List<MTPProcedureData_S>();
                         sProcedureList1.Add( mtpProcedureData1 );
                         SetlMTPProcedureDatas( sProcedureList1 );
-                        m_TabControl.TabPages[2].Enabled = false;
+                        m_TabControl.TabPages[(int)TabControl_Tabs_E.Procedures].Enabled = false;
                         m_DataGridView_Equipment_Procedures.Enabled = false;
                         m_DataGridView_ProcessValues_In_Procedures.Enabled = false;
                         m_DataGridView_ProcessValues_Out_Procedures.Enabled = false;

@@ -74,11 +74,11 @@ namespace BravoVex.UserInterface
             {
                 // The tab index is fixed at 6, so reordering the tab pages would move this error
                 // mark onto another page.
-                m_TabControl.TabPages[6].Text = "!!! Config Parameters !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ConfigParameter].Text = "!!! Config Parameters !!!";
             }
             else
             {
-                m_TabControl.TabPages[6].Text = "Config Parameters";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ConfigParameter].Text = "Config Parameters";
             }
 
             if(m_DataGridView_ConfigParameters.CurrentRow != null)
@@ -520,11 +520,11 @@ namespace BravoVex.UserInterface
             {
                 // The tab index is fixed at 7, so reordering the tab pages would move this error
                 // mark onto another page.
-                m_TabControl.TabPages[7].Text = "!!! ProcedureParameters !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ProcedureParameter].Text = "!!! ProcedureParameters !!!";
             }
             else
             {
-                m_TabControl.TabPages[7].Text = "ProcedureParameters";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ProcedureParameter].Text = "ProcedureParameters";
             }
 
             if (m_DataGridView_ProcedureParameters.CurrentRow != null)

@@ -240,11 +240,11 @@ namespace BravoVex.UserInterface
             if (m_Procedures_HasError)
             {
                 // Tab 2 is the procedures tab. Its caption shows the error state.
-                m_TabControl.TabPages[2].Text = "!!! Procedures !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.Procedures].Text = "!!! Procedures !!!";
             }
             else
             {
-                m_TabControl.TabPages[2].Text = "Procedures";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.Procedures].Text = "Procedures";
             }
             UpdateButton_Create();
             // This runs last, so references in the other grids are checked against the IDs as they
@@ -456,11 +456,11 @@ namespace BravoVex.UserInterface
             if (m_Equipment_HasError)
             {
                 // Tab 3 is the equipment tab.
-                m_TabControl.TabPages[3].Text = "!!! Equipment !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.Equipment].Text = "!!! Equipment !!!";
             }
             else
             {
-                m_TabControl.TabPages[3].Text = "Equipment";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.Equipment].Text = "Equipment";
             }
             UpdateButton_Create();
             // The assignment grid is rebuilt after validation, since ticks or the equipment name

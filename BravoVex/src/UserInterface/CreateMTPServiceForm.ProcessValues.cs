@@ -63,11 +63,11 @@ namespace BravoVex.UserInterface
             if (m_General_HasError)
             {
                 // The General page is addressed by position 0.
-                m_TabControl.TabPages[0].Text = "!!! General !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.General].Text = "!!! General !!!";
             }
             else
             {
-                m_TabControl.TabPages[0].Text = "General";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.General].Text = "General";
             }
 
             UpdateButton_Create();
@@ -309,11 +309,11 @@ namespace BravoVex.UserInterface
             {
                 // The tab is addressed by position, so this must stay the index of the Process
                 // Values In page.
-                m_TabControl.TabPages[4].Text = "!!! Process Values In !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ProcessValues_In].Text = "!!! Process Values In !!!";
             }
             else
             {
-                m_TabControl.TabPages[4].Text = "Process Values In";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ProcessValues_In].Text = "Process Values In";
             }
 
             UpdateButton_Create();
@@ -750,11 +750,11 @@ namespace BravoVex.UserInterface
             if (m_ProcessValues_Out_HasError)
             {
                 // Position 5 must stay the Process Values Out page.
-                m_TabControl.TabPages[5].Text = "!!! Process Values Out !!!";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ProcessValues_Out].Text = "!!! Process Values Out !!!";
             }
             else
             {
-                m_TabControl.TabPages[5].Text = "Process Values Out";
+                m_TabControl.TabPages[(int)TabControl_Tabs_E.ProcessValues_Out].Text = "Process Values Out";
             }
 
             UpdateButton_Create();

@@ -169,8 +169,8 @@ namespace BravoVex.UserInterface
 
             // Tab index 8 is assumed to be the ReportValues page, so reordering the tabs would
             // retitle the wrong page.
-            if (this.m_ReportValues_HasError) { this.m_TabControl.TabPages[8].Text = "!!! ReportValues !!!"; }
-            if (!this.m_ReportValues_HasError) { this.m_TabControl.TabPages[8].Text = "ReportValues"; }
+            if (this.m_ReportValues_HasError) { this.m_TabControl.TabPages[(int)TabControl_Tabs_E.ReportValue].Text = "!!! ReportValues !!!"; }
+            if (!this.m_ReportValues_HasError) { this.m_TabControl.TabPages[(int)TabControl_Tabs_E.ReportValue].Text = "ReportValues"; }
 
             // filter initialization 
             if (this.m_DataGridView_ReportValues.CurrentRow != null)
