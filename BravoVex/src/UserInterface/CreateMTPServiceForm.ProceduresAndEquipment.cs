@@ -927,7 +927,7 @@ namespace BravoVex.UserInterface
         /// </summary>
         public void UpdateReferencedProceduresToSimpleService()
         {
-            if ((m_ComboBox_Type.SelectedIndex == 0))
+            if ((m_ComboBox_Type.SelectedIndex == (int)ServiceTypes_E.ServiceControl))
             {
                 return;
             }
