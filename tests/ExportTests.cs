@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 1: the export of the visualizations to an MTP package.</summary>
+    /// <summary>The export of the visualizations to an MTP package.</summary>
     public class ExportTests
     {
         static readonly XNamespace Caex = "http://www.dke.de/CAEX";
@@ -150,12 +150,12 @@ namespace Tests
                 || m.StartsWith("Error: Object not recognized as visualization element")));
 
             // The export requires exactly one PEA information label; a failure is reported, not thrown.
-            var declaration = (POUObject)prg.Object;
-            string stLabel = declaration.Declaration.Split('\n').First(l => l.Contains("PeaInformationLabel")) + "\n";
+            var pou = (POUObject)prg.Object;
+            string stLabel = pou.Declaration.Split('\n').First(l => l.Contains("PeaInformationLabel")) + "\n";
             string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
-            foreach (string stText in new[] { declaration.Declaration.Replace(stLabel, ""), declaration.Declaration.Replace(stLabel, stLabel + stLabel.Replace("PeaInfo :", "PeaInfo2 :")) })
+            foreach (string stText in new[] { pou.Declaration.Replace(stLabel, ""), pou.Declaration.Replace(stLabel, stLabel + stLabel.Replace("PeaInfo :", "PeaInfo2 :")) })
             {
-                declaration.Declaration = stText;
+                pou.Declaration = stText;
                 host.Engine.Messages.Clear();
                 Assert.True(RunExport(host, new[] { stManager, stOut }, f => f.AcceptButton.PerformClick()));
                 Assert.Single(host.Engine.Messages, m => m.StartsWith("Error: Export of MTP Package failed. Reason: ") && m.Contains("\"PEAInformation\" label"));

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 4 to 7: the test visualization command and the MTP manager, display and configuration objects.</summary>
+    /// <summary>The test visualization command and the MTP manager, display and configuration objects.</summary>
     public class ObjectsTests
     {
         static ProjectNode Node(Example.PluginHost host, string stName) => host.Project.FindByDottedName(stName);

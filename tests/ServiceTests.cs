@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 2 and 3: an MTP service created and edited through the command and CreateMTPServiceForm.</summary>
+    /// <summary>An MTP service created and edited through the command and CreateMTPServiceForm.</summary>
     public class ServiceTests
     {
         static readonly string[] s_defaultStates = { "RESETTING", "UNHOLDING", "HOLDING", "EXECUTE", "STARTING", "COMPLETING", "RESUMING", "PAUSING", "STOPPING", "ABORTING" };
@@ -192,8 +192,8 @@ namespace Tests
             CreateFilling(host);
             CreateMTPServiceForm form = Open(host, "Device.Application.Filling");
             Get<TextBox>(form, "m_TextBox_Name").Text = "Filling2";
-            var fbInit = (ISTImplementationObject)Pou(host, "Device.Application.Filling.Internal.FB_Init").Implementation;
-            fbInit.TextDocument.Text = fbInit.TextDocument.Text.Replace("assignProcedure(ADR(Fill));", "");
+            var fbInitBody = (ISTImplementationObject)Pou(host, "Device.Application.Filling.Internal.FB_Init").Implementation;
+            fbInitBody.TextDocument.Text = fbInitBody.TextDocument.Text.Replace("assignProcedure(ADR(Fill));", "");
 
             string stCaption = null;
             var timer = new Timer { Interval = 50 };

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 8: the plug-in's commands as the menu shows them for the selection.</summary>
+    /// <summary>The plug-in's commands as the menu shows them for the selection.</summary>
     public class StartTests
     {
         [Fact]

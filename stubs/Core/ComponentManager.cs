@@ -87,7 +87,7 @@ namespace _3S.CoDeSys.Core.ComponentModel
                     continue;
                 Type valueType = pi.PropertyType.GetGenericArguments()[0];
                 Func<object> create = specific != null
-                    ? (Func<object>)(() => ComponentManager.Singleton.CreateInstance(specific.Guid))
+                    ? () => ComponentManager.Singleton.CreateInstance(specific.Guid)
                     : () => ComponentManager.Singleton.GetSharedInstance(valueType);
                 Type providerType = typeof(Provider<>).MakeGenericType(valueType);
                 pi.SetValue(target, Activator.CreateInstance(providerType, create));

@@ -36,7 +36,7 @@ namespace _3S.CoDeSys.Core.Objects
                 if (attr == null || attr.Name != stName)
                     continue;
                 Type t = fi.FieldType;
-                object value = t == typeof(Guid) ? (object)new Guid(stValue)
+                object value = t == typeof(Guid) ? new Guid(stValue)
                     : t.IsEnum ? Enum.Parse(t, stValue)
                     : Convert.ChangeType(stValue, t, System.Globalization.CultureInfo.InvariantCulture);
                 fi.SetValue(this, value);

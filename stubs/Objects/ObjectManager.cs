@@ -142,7 +142,7 @@ namespace _3S.CoDeSys.Core.Objects
             return null;
         }
 
-        /// <summary>This node and every node below it.</summary>
+        /// <summary>Every node below this one, not this node itself.</summary>
         public IEnumerable<ProjectNode> Descendants()
         {
             foreach (ProjectNode child in ChildNodes)

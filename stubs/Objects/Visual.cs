@@ -129,7 +129,7 @@ namespace _3S.CoDeSys.Core.Objects
             foreach (XElement m in e.Elements("Member"))
             {
                 string stValue = (string)m.Attribute("Value");
-                elem.Members[(string)m.Attribute("Name")] = int.TryParse(stValue, out int n) ? (object)n : stValue;
+                elem.Members[(string)m.Attribute("Name")] = int.TryParse(stValue, out int n) ? n : stValue;
             }
             XElement frame = e.Element("Frame");
             if (frame != null)

@@ -80,8 +80,7 @@ namespace _3S.CoDeSys.PLCopenXML
         public void Import(int nProjectHandle, Guid parentGuid, IPLCopenXMLFile file, IPLCopenXMLImportObject[] objects, bool bAskUser, bool bReplace, IPLCopenXMLImportReporter reporter)
         {
             var xmlFile = (PLCopenXMLFile)file;
-            var objMgr = ComponentManager.Singleton.GetShared<Core.Objects.ObjectManager>();
-            Project project = objMgr.GetProject(nProjectHandle);
+            Project project = ComponentManager.Singleton.GetShared<Core.Objects.ObjectManager>().GetProject(nProjectHandle);
             ProjectNode parent = parentGuid == Guid.Empty ? project.Root : project.GetNode(parentGuid);
             foreach (PLCopenXMLImportObject entry in objects.Cast<PLCopenXMLImportObject>())
             {
