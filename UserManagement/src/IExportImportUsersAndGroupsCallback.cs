@@ -27,7 +27,7 @@ namespace _3S.CoDeSys.UserManagement
 		bool ShallProcessGroup(IGroup group);
 
 		/// <summary>
-		/// Return whether the <see cref="IGroup">user</see> membership shall be processed for the Group export
+		/// Return whether the <see cref="IUser">user</see> membership shall be processed for the Group export
 		/// </summary>
 		/// <param name="group">The group</param>
 		/// <param name="userMember">The user member</param>
@@ -55,7 +55,7 @@ namespace _3S.CoDeSys.UserManagement
 		void ProcessedGroup(IGroup group);
 
 		/// <summary>
-		/// Notifies that the <see cref="IGroup">user</see> membership has been processed for the Group export
+		/// Notifies that the <see cref="IUser">user</see> membership has been processed for the Group export
 		/// </summary>
 		/// <param name="group">The group</param>
 		/// <param name="userMember">The user member</param>
