@@ -138,6 +138,27 @@ namespace Tests
         }
 
         [Fact]
+        public void AnInstanceOfABlockThatExtendsNothingIsExportedAsADataAssembly()
+        {
+            var host = HostFixture.OpenSample();
+            XDocument project = XDocument.Load(host.Project.Path);
+            XElement prg = project.Descendants("Object").Single(o => (string)o.Attribute("Name") == "PLC_PRG");
+            prg.Element("Declaration").Value = prg.Element("Declaration").Value.Replace("VAR\n", "VAR\n    H1 : Heater;\n");
+            prg.AddAfterSelf(XElement.Parse("<Object Type=\"POU\" Name=\"Heater\"><Declaration>FUNCTION_BLOCK Heater\nVAR_INPUT\n    rSet : REAL;\nEND_VAR\n</Declaration></Object>"));
+            project.Descendants("Object").Single(o => (string)o.Attribute("Name") == "MainVisu").AddFirst(XElement.Parse(
+                "<Element Name=\"Frame\" Instance=\"H1\" X=\"500\" Y=\"300\" Width=\"80\" Height=\"30\"><Frame><Visualization Name=\"ZalleviaPAToolkit.hAnaMonValue\"><Parameter Name=\"UserInstance\" Value=\"PLC_PRG.H1\" /></Visualization></Frame></Element>"));
+            project.Save(host.Project.Path);
+            host.Open(host.Project.Path);
+            string stOut = Path.Combine(Path.GetTempPath(), "heater-" + Guid.NewGuid().ToString("N") + ".mtp");
+            string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
+
+            Assert.True(RunExport(host, new[] { stManager, stOut }, f => f.AcceptButton.PerformClick()), string.Join("\n", host.Engine.Messages));
+
+            using (ZipArchive zip = ZipFile.OpenRead(stOut))
+                Assert.Equal("MTPDataObjectSUCLib/DataAssembly", (string)Named(XDocument.Load(zip.GetEntry("Manifest.aml").Open()), "PLC_PRG_H1_Instance").Attribute("RefBaseSystemUnitPath"));
+        }
+
+        [Fact]
         public void BatchErrorsAndExportFailuresAreReported()
         {
             var host = HostFixture.OpenSample();

@@ -249,11 +249,11 @@ namespace BravoVex.MTP_Export
                         XElement dataObjElem = XDocHelper.GetMTPDataObjectSUCLibElement(xDoc, stFbType);
                         // No entry for the exact type. Fall back to the base FB: any base ending
                         // in "servicecontrol" maps to ServiceControl, "totalizer" maps to
-                        // ActiveElement, and anything still not found uses the generic
-                        // DataAssembly entry.
+                        // ActiveElement, and anything still not found, such as a block that
+                        // extends nothing (its base is ""), uses the generic DataAssembly entry.
                         if (dataObjElem == null)
                         {
-                            string stFbBase = ((IExpression)sign.BaseExpression).ToString().ToLowerInvariant();
+                            string stFbBase = Convert.ToString((IExpression)sign.BaseExpression).ToLowerInvariant();
                             // remove the (optional) namespace name
                             if (stFbBase.StartsWith(SucLibraryName.ToLowerInvariant() + "."))
                             {
@@ -284,7 +284,7 @@ namespace BravoVex.MTP_Export
                         else
                         {
                             //Try to match based on signature base type
-                            string stFbBase = ((IExpression)sign.BaseExpression).ToString().ToLowerInvariant();
+                            string stFbBase = Convert.ToString((IExpression)sign.BaseExpression).ToLowerInvariant();
                             // remove the (optional) namespace name
                             if (stFbBase.StartsWith(SucLibraryName.ToLowerInvariant() + "."))
                             {
