@@ -81,13 +81,13 @@ namespace BravoVex.Helper
         /// <summary>
         /// Imports PLCopen XML text below parentGuid. With importOnlyChildren set, the top-level
         /// objects in the file are skipped and their children are placed directly under parentGuid.
-        /// Any exception is swallowed, and success keeps the value it had at that point.
+        /// Any exception is swallowed and gives false.
         /// </summary>
         public static bool ImportPLCopen(int projectHandle, Guid parentGuid, string data, bool importOnlyChildren)
         {
-            // Encoding.ASCII turns every non-ASCII character into '?', so names or comments with
-            // such characters do not reach the import unchanged.
-            MemoryStream xmlStream = new MemoryStream(Encoding.ASCII.GetBytes(data));
+            // The text declares utf-8, so it is encoded as UTF-8 and names or comments reach the
+            // import unchanged.
+            MemoryStream xmlStream = new MemoryStream(Encoding.UTF8.GetBytes(data));
 
             Guid importServiceGuid = new Guid("{6a91e8fb-0a23-4085-93d7-2079acc8df8a}");
             IPLCopenXMLImportService3 import = (IPLCopenXMLImportService3)ComponentManager.Singleton.CreateInstance(importServiceGuid);
@@ -115,6 +115,7 @@ namespace BravoVex.Helper
             }
             catch (Exception ex)
             {
+                success = false;
             }
 
             return success;
@@ -523,10 +524,11 @@ namespace BravoVex.Helper
             }
             finally
             {
-                // The finally block always hands the object back with SetObject, so it is not left
+                // The finally block hands the object back with SetObject, so it is not left
                 // checked out after an exception. metaObj is still null if GetObjectToModify
-                // threw.
-                objMgr.SetObject(metaObj, true, null);
+                // threw, and then there is nothing to hand back.
+                if (metaObj != null)
+                    objMgr.SetObject(metaObj, true, null);
             }
         }
 
@@ -595,7 +597,8 @@ namespace BravoVex.Helper
             }
             finally
             {
-                objMgr.SetObject(metaObj, true, null);
+                if (metaObj != null)
+                    objMgr.SetObject(metaObj, true, null);
             }
         }
 
@@ -845,7 +848,8 @@ namespace BravoVex.Helper
             }
             finally
             {
-                objMgr.SetObject(metaObj, true, null);
+                if (metaObj != null)
+                    objMgr.SetObject(metaObj, true, null);
             }
         }
 
