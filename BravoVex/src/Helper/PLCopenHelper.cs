@@ -573,7 +573,9 @@ namespace BravoVex.Helper
         case ObjectType_E.ObjectType_Folder_e:
           {
             rPLCopenObject.m_lSubObjects.Add(new PLCopenObject_S());
-            PLCopenObject_S oLast = rPLCopenObject;
+            // A top-level entry is still empty and becomes the folder itself; below a function
+            // block or another folder, the folder fills the entry just added.
+            PLCopenObject_S oLast = rPLCopenObject.m_Type == ObjectType_E.ObjectType_Undefined_e ? rPLCopenObject : rPLCopenObject.m_lSubObjects.Last();
 
             oLast.m_Name = rObject.m_Name;
             oLast.m_Type = rObject.m_Type;
@@ -641,26 +643,27 @@ namespace BravoVex.Helper
         {
           sVariableType += "                              <pointer>\r\n                                        <baseType>\r\n";
         }
-        sVariableType += "                <";
-        if (rObject.m_VariableIsDerrived)
-        {
-          // A derived type is written as a derived element whose name attribute holds the type
-          // name; otherwise the type name itself becomes the element name, e.g. <BOOL />.
-          sVariableType += " derived name = \"";
-        }
         if (rObject.m_lSubObjects.Count > 0)
         {
-          ProcessVariableObjectType(rObject.m_lSubObjects[0]);
+          // A type described by a sub-object is that sub-object's whole type element.
+          sVariableType += ProcessVariableObjectType(rObject.m_lSubObjects[0]);
         }
         else
         {
+          sVariableType += "                <";
+          if (rObject.m_VariableIsDerrived)
+          {
+            // A derived type is written as a derived element whose name attribute holds the type
+            // name; otherwise the type name itself becomes the element name, e.g. <BOOL />.
+            sVariableType += "derived name = \"";
+          }
           sVariableType += rObject.m_VariableType;
+          if (rObject.m_VariableIsDerrived)
+          {
+            sVariableType += "\" ";
+          }
+          sVariableType += " />\n";
         }
-        if (rObject.m_VariableIsDerrived)
-        {
-          sVariableType += "\" ";
-        }
-        sVariableType += " />\n";
         if (rObject.m_VariableIsPointer)
         {
           sVariableType += "                                </baseType>\r\n                                      </pointer>\r\n";
