@@ -105,19 +105,19 @@ namespace BravoVex.MTP_Export
                 {
                     if (sign.HasAttribute("AutomationML_Type"))
                     {
-                        stObjectClass = varDeclSignature.GetAttributeValue("AutomationML_Type");
+                        stObjectClass = sign.GetAttributeValue("AutomationML_Type");
                     }
                     if (sign.HasAttribute("eClassVersion"))
                     {
-                        eClassVersion = varDeclSignature.GetAttributeValue("eClassVersion");
+                        eClassVersion = sign.GetAttributeValue("eClassVersion");
                     }
                     if (sign.HasAttribute("eClassClassificationClass"))
                     {
-                        eClassClassification = varDeclSignature.GetAttributeValue("eClassClassificationClass");
+                        eClassClassification = sign.GetAttributeValue("eClassClassificationClass");
                     }
                     if (sign.HasAttribute("eClassIRDI"))
                     {
-                        eClassIRDI = varDeclSignature.GetAttributeValue("eClassIRDI");
+                        eClassIRDI = sign.GetAttributeValue("eClassIRDI");
                     }
                 }
                 AmlHelper.AddStringElement(xel, "eClassVersion",
