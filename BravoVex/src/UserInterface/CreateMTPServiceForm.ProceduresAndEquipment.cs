@@ -55,7 +55,7 @@ namespace BravoVex.UserInterface
         /// <summary>
         /// Pools one column from several grids into one case-insensitive map, so a value must be
         /// unique across all these tabs together, not just within its own grid. With checkName true
-        /// the column is the name; otherwise it is each grid's ID column. Every cell of a
+        /// the column is the name; otherwise it is each grid's TagName column. Every cell of a
         /// duplicated group is flagged, not just the later ones.
         /// </summary>
         protected bool CheckDataGridViewColumnForUniquity(bool checkName)
