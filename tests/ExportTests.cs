@@ -95,24 +95,33 @@ namespace Tests
             Assert.True(File.Exists(stOther));
         }
 
-        /// <summary>Puts the frames in place of the sample picture's (Dosing1 stays), exports and returns the picture.</summary>
-        static XElement ExportPicture(params (string stInstance, string stSymbol, int x, int y, int width, int height)[] frames)
+        static XElement ProjectObject(XDocument project, string stName) => project.Descendants("Object").Single(o => (string)o.Attribute("Name") == stName);
+
+        /// <summary>Edits a copy of the sample project file, exports it and returns the manifest.</summary>
+        static XDocument ExportEdited(Action<XDocument> edit)
         {
             var host = HostFixture.OpenSample();
             XDocument project = XDocument.Load(host.Project.Path);
-            XElement mainVisu = project.Descendants("Object").Single(o => (string)o.Attribute("Name") == "MainVisu");
-            mainVisu.Elements("Element").Where(e => (string)e.Attribute("Name") == "Frame" && (string)e.Attribute("Instance") != "Dosing1").Remove();
-            mainVisu.AddFirst(frames.Select(f => XElement.Parse($"<Element Name=\"Frame\" Instance=\"{f.stInstance}\" X=\"{f.x}\" Y=\"{f.y}\" Width=\"{f.width}\" Height=\"{f.height}\"><Frame><Visualization Name=\"ZalleviaPAToolkit.{f.stSymbol}\" /></Frame></Element>")));
+            edit(project);
             project.Save(host.Project.Path);
             host.Open(host.Project.Path);
-            string stOut = Path.Combine(Path.GetTempPath(), "pipes-" + Guid.NewGuid().ToString("N") + ".mtp");
+            string stOut = Path.Combine(Path.GetTempPath(), "edited-" + Guid.NewGuid().ToString("N") + ".mtp");
             string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
 
             Assert.True(RunExport(host, new[] { stManager, stOut }, f => f.AcceptButton.PerformClick()));
 
             using (ZipArchive zip = ZipFile.OpenRead(stOut))
-                return Named(Named(XDocument.Load(zip.GetEntry("Manifest.aml").Open()), "HMI"), "MainVisu");
+                return XDocument.Load(zip.GetEntry("Manifest.aml").Open());
         }
+
+        /// <summary>Puts the frames in place of the sample picture's (Dosing1 stays), exports and returns the picture.</summary>
+        static XElement ExportPicture(params (string stInstance, string stSymbol, int x, int y, int width, int height)[] frames) =>
+            Named(Named(ExportEdited(project =>
+            {
+                XElement mainVisu = ProjectObject(project, "MainVisu");
+                mainVisu.Elements("Element").Where(e => (string)e.Attribute("Name") == "Frame" && (string)e.Attribute("Instance") != "Dosing1").Remove();
+                mainVisu.AddFirst(frames.Select(f => XElement.Parse($"<Element Name=\"Frame\" Instance=\"{f.stInstance}\" X=\"{f.x}\" Y=\"{f.y}\" Width=\"{f.width}\" Height=\"{f.height}\"><Frame><Visualization Name=\"ZalleviaPAToolkit.{f.stSymbol}\" /></Frame></Element>")));
+            }), "HMI"), "MainVisu");
 
         [Fact]
         public void APipeThatTurnsACornerEndsOnTheNozzlesOfItsBlocks()
@@ -140,22 +149,16 @@ namespace Tests
         [Fact]
         public void AnInstanceOfABlockThatExtendsNothingIsExportedAsADataAssembly()
         {
-            var host = HostFixture.OpenSample();
-            XDocument project = XDocument.Load(host.Project.Path);
-            XElement prg = project.Descendants("Object").Single(o => (string)o.Attribute("Name") == "PLC_PRG");
-            prg.Element("Declaration").Value = prg.Element("Declaration").Value.Replace("VAR\n", "VAR\n    H1 : Heater;\n");
-            prg.AddAfterSelf(XElement.Parse("<Object Type=\"POU\" Name=\"Heater\"><Declaration>FUNCTION_BLOCK Heater\nVAR_INPUT\n    rSet : REAL;\nEND_VAR\n</Declaration></Object>"));
-            project.Descendants("Object").Single(o => (string)o.Attribute("Name") == "MainVisu").AddFirst(XElement.Parse(
-                "<Element Name=\"Frame\" Instance=\"H1\" X=\"500\" Y=\"300\" Width=\"80\" Height=\"30\"><Frame><Visualization Name=\"ZalleviaPAToolkit.hAnaMonValue\"><Parameter Name=\"UserInstance\" Value=\"PLC_PRG.H1\" /></Visualization></Frame></Element>"));
-            project.Save(host.Project.Path);
-            host.Open(host.Project.Path);
-            string stOut = Path.Combine(Path.GetTempPath(), "heater-" + Guid.NewGuid().ToString("N") + ".mtp");
-            string stManager = host.Project.FindByDottedName("Device.Application.Visualization Manager").ObjectGuid.ToString();
+            XDocument aml = ExportEdited(project =>
+            {
+                XElement prg = ProjectObject(project, "PLC_PRG");
+                prg.Element("Declaration").Value = prg.Element("Declaration").Value.Replace("VAR\n", "VAR\n    H1 : Heater;\n");
+                prg.AddAfterSelf(XElement.Parse("<Object Type=\"POU\" Name=\"Heater\"><Declaration>FUNCTION_BLOCK Heater\nVAR_INPUT\n    rSet : REAL;\nEND_VAR\n</Declaration></Object>"));
+                ProjectObject(project, "MainVisu").AddFirst(XElement.Parse(
+                    "<Element Name=\"Frame\" Instance=\"H1\" X=\"500\" Y=\"300\" Width=\"80\" Height=\"30\"><Frame><Visualization Name=\"ZalleviaPAToolkit.hAnaMonValue\"><Parameter Name=\"UserInstance\" Value=\"PLC_PRG.H1\" /></Visualization></Frame></Element>"));
+            });
 
-            Assert.True(RunExport(host, new[] { stManager, stOut }, f => f.AcceptButton.PerformClick()), string.Join("\n", host.Engine.Messages));
-
-            using (ZipArchive zip = ZipFile.OpenRead(stOut))
-                Assert.Equal("MTPDataObjectSUCLib/DataAssembly", (string)Named(XDocument.Load(zip.GetEntry("Manifest.aml").Open()), "PLC_PRG_H1_Instance").Attribute("RefBaseSystemUnitPath"));
+            Assert.Equal("MTPDataObjectSUCLib/DataAssembly", (string)Named(aml, "PLC_PRG_H1_Instance").Attribute("RefBaseSystemUnitPath"));
         }
 
         [Fact]
